@@ -1,7 +1,7 @@
 using System;
 using Almeto.Framework.Public;
 
-namespace Almeto.Drones.Status.Messages
+namespace Almeto.Drones.Common.Messages
 {
     /// <summary>
     /// Typed view over a GenericMessage whose id is MSG_CANCEL; it asks for cancellation of another

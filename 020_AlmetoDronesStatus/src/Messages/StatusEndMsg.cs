@@ -2,7 +2,7 @@ using System;
 
 using Almeto.Framework.Public;
 
-namespace Almeto.Drones.Status.Messages
+namespace Almeto.Drones.Common.Messages
 {
     /// <summary>
     /// Typed view over a GenericMessage whose id is MSG_STATUS_END, marking the end of a job.
