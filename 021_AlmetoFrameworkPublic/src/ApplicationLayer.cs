@@ -11,7 +11,7 @@ namespace Almeto.Framework.Public
     /// what it found into the store and ends. A run ends on MSG_APPSTOP to APP_LAYER_ALERTS.
     /// </summary>
     [AlmetoServices("APP_LAYER_ALERTS")]
-    public class ApplicationLayer
+    public partial class ApplicationLayer
     {
         public const string DronesListKey = "/Framework/Drones/List/";
         public const string IpcListenersListKey = "/Framework/IpcListeners/List/";
@@ -97,6 +97,8 @@ namespace Almeto.Framework.Public
                         logger_.Log("Loading drone " + info.Sid + " failed", ex);
                     }
                 }
+                StartIpcListeners(listeners ?? new ArrayList());
+                StartGui();
                 stopEvent_.WaitOne();
                 logger_.Log("Application layer stopping", LogLevel.INFO);
             }
@@ -145,10 +147,20 @@ namespace Almeto.Framework.Public
             logger_.Log("Unhandled message: {0}", LogLevel.W, msg.Id);
         }
 
+        /// <summary> Hosts the IPC listeners the store lists (or discovery found). </summary>
+        partial void StartIpcListeners(ArrayList listeners);
+
+        /// <summary> Starts the GUI layer. </summary>
+        partial void StartGui();
+
+        /// <summary> Stops what StartIpcListeners and StartGui started. </summary>
+        partial void StopServices();
+
         /// <summary> Stops the run if it still goes on; the next Instance is a new layer. </summary>
         public void Destroy()
         {
             stopEvent_.Set();
+            StopServices();
             lock (lockObject_)
             {
                 if (instance_ == this)
