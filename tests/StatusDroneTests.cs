@@ -18,11 +18,11 @@ namespace Almeto.Tests
         private void Start(string session, long timeout)
         {
             StatusStartMsg start = new StatusStartMsg();
-            start.UniqueId = "U-" + session;
+            start.UniqueId = session;
             start.SessionId = session;
             start.FromService = "SERVICE_TEST";
             start.FromMsgId = "MSG_TEST";
-            start.NoOfLevelsBelow = 1;
+            start.NoOfLevelsBelow = 0;
             start.TimeOutInMillisecond = timeout;
             start.StatusType = StatusStartMsg.StatusTypeDef.Progress;
             Host.Send("SERVICE_STATUS", start);
@@ -41,7 +41,7 @@ namespace Almeto.Tests
             Alert("S1", "ALMETO_SUCCESS", 0);
             StatusProgressMsg progress = new StatusProgressMsg();
             progress.SessionId = "S1";
-            progress.UniqueId = "U-S1";
+            progress.UniqueId = "S1";
             progress.FromService = "SERVICE_TEST";
             progress.ProgressPercentage = 50;
             Host.Send("SERVICE_STATUS", progress);
@@ -49,7 +49,7 @@ namespace Almeto.Tests
             Assert.Equal("MSG_STATUS_ALERT", half.Id);
             StatusEndMsg end = new StatusEndMsg();
             end.SessionId = "S1";
-            end.UniqueId = "U-S1";
+            end.UniqueId = "S1";
             end.FromService = "SERVICE_TEST";
             Host.Send("SERVICE_STATUS", end);
             Alert("S1", "ALMETO_SUCCESS", 100);
@@ -62,7 +62,7 @@ namespace Almeto.Tests
             Alert("S2", "ALMETO_SUCCESS", 0);
             CancelMsg cancel = new CancelMsg();
             cancel.MsgIdToCancel = "MSG_TEST";
-            cancel.UniqueIdToCancel = "U-S2";
+            cancel.UniqueIdToCancel = "S2";
             Host.Send("SERVICE_STATUS", cancel);
             Alert("S2", "ALMETO_USER_CANCEL");
         }

@@ -90,7 +90,7 @@ namespace Almeto.Drones.Status
 		#endregion
 
 		/// <summary>
-		/// Leaves the session table null, so messages processed later that touch it will throw.
+		/// Disposes every session and empties the table.
 		/// </summary>
 		public void RemoveAllSession()
 		{
@@ -110,7 +110,6 @@ namespace Almeto.Drones.Status
 					}
 				}
 				sessionList_.Clear();
-				sessionList_ = null;
 			}
 			messageProcessingEvent_.Set();
 			logger_.LogExit("RemoveAllSession Exit");

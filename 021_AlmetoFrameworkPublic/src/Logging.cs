@@ -48,7 +48,7 @@ namespace Almeto.Framework.Public
     }
 
     /// <summary>
-    /// Writes every part's log lines to one file, Almeto.log beside the executable.
+    /// Writes every part's log lines to one file, Almeto.log beside the program.
     /// </summary>
     public class FrameworkLogger : IFrameworkLogger, IInterfaceLogger
     {
@@ -85,7 +85,7 @@ namespace Almeto.Framework.Public
         /// <summary> Full path of the log file. </summary>
         public static string LogFilePath
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LogFileName); }
+            get { return Path.Combine(Path.GetDirectoryName(typeof(FrameworkLogger).Assembly.Location), LogFileName); }
         }
 
         private static string Describe(object owner)

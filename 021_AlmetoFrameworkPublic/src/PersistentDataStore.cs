@@ -130,7 +130,7 @@ namespace Almeto.Framework.Public
 
         public static string DefaultPath
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SettingsFileName); }
+            get { return Path.Combine(Path.GetDirectoryName(typeof(PersistentDataStore).Assembly.Location), SettingsFileName); }
         }
 
         private static string Normalize(PDSRootKey root, string key)
