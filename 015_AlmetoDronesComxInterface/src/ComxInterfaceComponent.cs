@@ -20,6 +20,11 @@ namespace Almeto.Drones.ComxInterface
         private const int COMPLETE_A_PRINT_BLACK = 1;
         private const int COMPLETE_A_PRINT_COLOR = 2;
 
+        /// <summary>
+        /// Store key (LOCAL_MACHINE) of the Boolean that says whether supplies can be ordered.
+        /// </summary>
+        public const string KEY_DIMS_ENABLE = @"\Drones\ComxInterface\DIMSEnable";
+
         public ComxInterfaceComponent(IPersistentDataStore2 pds, IInstanceFactory instFactory)
         {
             this.logger_ = ComxInterfaceLogger.CreateLogger(this);
@@ -151,6 +156,28 @@ namespace Almeto.Drones.ComxInterface
                 if (string.Empty != comxMarshaObject.SerialNumber)
                 {
                     response.ServiceTag = comxMarshaObject.SerialNumber;
+                    response.ReturnCode = ReturnCode.ALMETO_SUCCESS.ToString();
+                }
+                else
+                {
+                    response.ReturnCode = ReturnCode.ALMETO_FAIL.ToString();
+                }
+
+                logger_.LogExit("ProcessMessage");
+                return response;
+            }
+            else if(msg.Id == ComxServiceGetDIMSStatusReqMsg.Key.Id)
+            {
+                ComxServiceGetDIMSStatusReqMsg request = new ComxServiceGetDIMSStatusReqMsg(msg);
+                ComxServiceGetDIMSStatusRspMsg response = new ComxServiceGetDIMSStatusRspMsg();
+                response.UniqueId = request.UniqueId;
+
+                // The flag is a setting of the product, not of one printer: the request names none.
+                // A missing flag counts as failure, and IsDIMSEnable is then left unset.
+                object isDIMSEnable = pds_.Get(PDSRootKey.LOCAL_MACHINE, KEY_DIMS_ENABLE);
+                if (isDIMSEnable is bool)
+                {
+                    response.IsDIMSEnable = (bool)isDIMSEnable;
                     response.ReturnCode = ReturnCode.ALMETO_SUCCESS.ToString();
                 }
                 else

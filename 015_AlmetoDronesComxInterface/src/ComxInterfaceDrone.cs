@@ -111,6 +111,29 @@ namespace     Almeto.Drones.ComxInterface
             return reply;
         }
 
+        public GenericMessage OnMsgCOMX_SERVICE_GET_DIMS_STATUS_REQ(GenericMessage msg)
+        {
+            logger_.LogEnter("OnMsgCOMX_SERVICE_GET_DIMS_STATUS_REQ");
+
+            GenericMessage reply;
+            try
+            {
+                // Same handling as the other requests: any failure becomes an empty reply.
+                reply = component_.ProcessMessage(msg);
+            }
+            catch (Exception e)
+            {
+                logger_.Log("OnMsgCOMX_SERVICE_GET_DIMS_STATUS_REQ: Exception: " + e.Message,
+                    LogLevel.kError);
+
+                reply = new GenericMessage("");
+            }
+
+            logger_.LogExit("OnMsgCOMX_SERVICE_GET_DIMS_STATUS_REQ");
+
+            return reply;
+        }
+
         public void OnMsgDefaultHandler(GenericMessage msg)
         {
             logger_.LogEnter("OnMsgDefaultHandler Enter");
