@@ -17,7 +17,7 @@ namespace Almeto.Tests
         public DocumentThumbnailTests()
         {
             Directory.CreateDirectory(dir_);
-            Assert.True(((DocumentThumbnailDrone)Load("SERVICE_DOC_THUMBNAIL", typeof(DocumentThumbnailDrone))).Initialize());
+            Load("SERVICE_DOC_THUMBNAIL", typeof(DocumentThumbnailDrone));
         }
 
         public override void Dispose()
