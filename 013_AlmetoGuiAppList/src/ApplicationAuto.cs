@@ -300,7 +300,7 @@ namespace Almeto.Gui.AppList
                     postMessageCmd.Set("ServiceID", "SERVICE_APP_ENUM");
                     // UniqueID must match the one used for the request so that the service cancels
                     // the right enumeration.
-                    postMessageCmd.Set("UniqueID", UNIQUEID);
+                    postMessageCmd.Set("unique_id", UNIQUEID);
                     postMessageCmd.Set("MessageID", "MSG_CANCEL");
                     postMessageCmd.Execute(ref cmdRet);
                 }
@@ -330,7 +330,7 @@ namespace Almeto.Gui.AppList
                 if (postMessageCmd != null)
                 {
                     postMessageCmd.Set("ServiceID", "SERVICE_APP_ENUM");
-                    postMessageCmd.Set("UniqueID", UNIQUEID);
+                    postMessageCmd.Set("unique_id", UNIQUEID);
                     postMessageCmd.Set("MessageID", "MSG_APP_ENUM_GET_APP_REQ");
                     // The registered-app list name is passed as the source for the enumeration
                     // request.

@@ -104,7 +104,8 @@ namespace Almeto.Framework.Public
     /// <summary>
     /// The store, kept in one XML file (AlmetoSettings.xml beside the executable). Keys ignore case,
     /// the separator may be / or \ and leading or trailing separators do not count. Values keep
-    /// their type: String, Int32, Int64, Boolean, List (of Item) and DroneList (of Drone).
+    /// their type: String, Int32, Int64, Boolean, List (of Item), DataStore (of Item with a key) and
+    /// DroneList (of Drone).
     /// </summary>
     public class PersistentDataStore : IPersistentDataStore2
     {
@@ -196,6 +197,13 @@ namespace Almeto.Framework.Public
                         items.Add(Read(item));
                     }
                     return items;
+                case "DataStore":
+                    DataStore record = new DataStore();
+                    foreach (XmlElement item in element.SelectNodes("Item"))
+                    {
+                        record.Set(item.GetAttribute("key"), Read(item));
+                    }
+                    return record;
                 case "DroneList":
                     ArrayList drones = new ArrayList();
                     foreach (XmlElement drone in element.SelectNodes("Drone"))
@@ -228,6 +236,18 @@ namespace Almeto.Framework.Public
                 foreach (object item in list)
                 {
                     element.AppendChild(Write(doc, "Item", item));
+                }
+            }
+            else if (value is DataStore)
+            {
+                element.SetAttribute("type", "DataStore");
+                ArrayList keys = new ArrayList(((DataStore)value).Keys);
+                keys.Sort(StringComparer.OrdinalIgnoreCase);
+                foreach (string key in keys)
+                {
+                    XmlElement item = Write(doc, "Item", ((DataStore)value).Get(key));
+                    item.SetAttribute("key", key);
+                    element.AppendChild(item);
                 }
             }
             else
