@@ -44,6 +44,11 @@ namespace Almeto.Gui.FunctionDef3
             {
                 formMgr.OnCreateFormEventHandler += new CreateForm(OnFormCreate);
             }
+            guiMessenger = CoreFactory.GetService(typeof(IGuiMessenger)) as IGuiMessenger;
+            if (null != guiMessenger)
+            {
+                guiMessenger.AddEventHandler("MSG_GUI_SHOW_UI", new GUIEventHandler(OnShowUIMsg));
+            }
             if (GuiLogger.IsLoggingOn)
                 GuiLogger.Log("FunctionDefinition.StartUp", GuiLogger.Level.DEBUG);
 
@@ -61,6 +66,11 @@ namespace Almeto.Gui.FunctionDef3
                 // handler added in StartUp.
                 formMgr.OnCreateFormEventHandler -= new CreateForm(OnFormCreate);
                 formMgr = null;
+            }
+            if (null != guiMessenger)
+            {
+                guiMessenger.RemoveEventHandler("MSG_GUI_SHOW_UI", new GUIEventHandler(OnShowUIMsg));
+                guiMessenger = null;
             }
 
             if (GuiLogger.IsLoggingOn)

@@ -333,7 +333,7 @@ namespace Almeto.Gui.FunctionDef3
 					selectedList.Add (targetFilename);
 					Image image = ResReader.GetImage(
 						"ImageTable.DEFAULT_THUMBNAIL");
-					AddThumbnailToFilmStrip(FILM_STRIP, image, 
+					FilmStripUtil.AddThumbnailToFilmStrip(FILM_STRIP, image, 
 						targetFilename);
 				}
 			}

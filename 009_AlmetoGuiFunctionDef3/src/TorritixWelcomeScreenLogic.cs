@@ -330,11 +330,11 @@ namespace Almeto.Gui.FunctionDef3
                 }
 
                 // Corrects the client height for the real caption height. The layout assumes a
-                // 26-pixel title bar. If GetSystemMetrics reports 23, the height shrinks by 3. If
+                // 26-pixel title bar. If the caption is 23 pixels, the height shrinks by 3. If
                 // it reports 30, the height grows by 4.
                 Size size = Size.Empty;
                 Size formSize =  ((Form)mainForm).ClientSize;
-                int titlebarSizeInPixels = GetSystemMetrics(SM_CYCAPTION);
+                int titlebarSizeInPixels = SystemInformation.CaptionHeight;
 
                 formSize.Height += (titlebarSizeInPixels - BASE_TITLE_BAR_HEIGHT);
 

@@ -20,6 +20,8 @@ namespace Almeto.Gui.SplashScreen
         public const int DisplayMilliseconds = 3000;
 
         private static SplashScreen instance_;
+        // set while no splash shows; the GUI draws only then (libgdiplus draws text on one thread at a time)
+        private static ManualResetEvent closed_ = new ManualResetEvent(true);
         private IFrameworkLogger logger_ = FrameworkLogger.Create("Almeto.Gui", "SplashScreen");
 
         public static ISplashScreen GetSplashScreenIF()
@@ -31,8 +33,15 @@ namespace Almeto.Gui.SplashScreen
             return instance_;
         }
 
+        /// <summary> Waits until the splash, if any, has closed. </summary>
+        public static void WaitClosed()
+        {
+            closed_.WaitOne();
+        }
+
         public void DisplaySplash()
         {
+            closed_.Reset();
             Thread thread = new Thread(Show);
             thread.Name = "SplashScreen";
             thread.IsBackground = true;
@@ -66,6 +75,10 @@ namespace Almeto.Gui.SplashScreen
             catch (Exception ex)
             {
                 logger_.Log("Splash could not be shown", ex);
+            }
+            finally
+            {
+                closed_.Set();
             }
         }
     }
