@@ -144,7 +144,7 @@ namespace Almeto.Gui.AppList
             
             if (GuiLogger.IsLoggingOn)
             {
-                GuiLogger.Log("PopupMediaEmptyLogic.RegisterEvents", GuiLogger.Level.Debug3);
+                GuiLogger.Log("AppListFormLogic.RegisterEvents", GuiLogger.Level.Debug3);
             }
             
             return retVal;
@@ -865,7 +865,7 @@ namespace Almeto.Gui.AppList
         {
             if (GuiLogger.IsLoggingOn)
             {
-                GuiLogger.Log("AppListFormLogic.RegisterEvents", GuiLogger.Level.Debug2);
+                GuiLogger.Log("AppListFormLogic.FillAppilicationListBox", GuiLogger.Level.Debug2);
             }
             
 
@@ -891,7 +891,7 @@ namespace Almeto.Gui.AppList
 
             if (GuiLogger.IsLoggingOn)
             {
-                GuiLogger.Log("AppListFormLogic.RegisterEvents", GuiLogger.Level.Debug3);
+                GuiLogger.Log("AppListFormLogic.FillAppilicationListBox", GuiLogger.Level.Debug3);
             }
         }
 

@@ -264,9 +264,8 @@ namespace Almeto.Gui.AppList
                 ArrayList valToCheck = AppWizardFormLogic.FunctionInvoke(GETCHECKEDITEMS, SupportedFileTypes) as ArrayList;
                 if (isDataCorrectlyRead && valToCheck != null)
                 {
-                    // In AUTO mode modIndex indexes appNewItems, while this line looks in
-                    // appInfoList at the same position.
-                    Hashtable appInfoHashTable = appInfoList[modIndex] as Hashtable;
+                    // In AUTO mode modIndex indexes appNewItems.
+                    Hashtable appInfoHashTable = (screenMode == "MODIFY_APP_MANUALTYPES_MODE_AUTO" ? appNewItems : appInfoList)[modIndex] as Hashtable;
                     if (appInfoHashTable != null)
                     {
                         // The code assumes every entry already carries a DEFAULT_FILE_TYPE_LIST.
@@ -457,8 +456,8 @@ namespace Almeto.Gui.AppList
 
         /// <summary>
         /// The three values read here drive every other method. isDataCorrectlyRead is set to true
-        /// only if the list is non-empty and, depending on the mode, either a selected index was
-        /// read (MANUAL and MODIFY) or the new-item list is non-empty (AUTO). For an unknown mode
+        /// only if, depending on the mode, the list is non-empty and a selected index was read
+        /// (MANUAL and MODIFY), or the list is there and the new-item list is non-empty (AUTO). For an unknown mode
         /// or missing session data the flag stays false, so the page displays and saves nothing.
         /// </summary>
         private void ReadSessionData()
@@ -496,7 +495,7 @@ namespace Almeto.Gui.AppList
                             // AUTO mode always starts at the first new item, whatever
                             // SelectedIndex holds.
                             modIndex = 0;
-                            if (!((appInfoList == null) || (appInfoList.Count == 0) || (appNewItems == null) || (appNewItems.Count == 0)))
+                            if (!((appInfoList == null) || (appNewItems == null) || (appNewItems.Count == 0)))
                             {
                                 isDataCorrectlyRead = true;
                             }

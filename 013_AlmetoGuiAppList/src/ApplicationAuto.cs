@@ -554,8 +554,19 @@ namespace Almeto.Gui.AppList
             if (GuiLogger.IsLoggingOn) GuiLogger.Log("ApplicationAuto.StopTimers", GuiLogger.Level.Tier4);
         }
 
-        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern uint GetShortPathName([MarshalAs(UnmanagedType.LPTStr)] string lpszLongPath, [MarshalAs(UnmanagedType.LPTStr)] StringBuilder lpszShortPath,
+        /// <summary> Off Windows there are no short names: the full path stands for the file. </summary>
+        private static uint GetShortPathName(string lpszLongPath, StringBuilder lpszShortPath, int cchBuffer)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                return GetShortPathNameW(lpszLongPath, lpszShortPath, cchBuffer);
+            }
+            lpszShortPath.Append(System.IO.Path.GetFullPath(lpszLongPath));
+            return (uint)lpszShortPath.Length;
+        }
+
+        [DllImport("kernel32.dll", EntryPoint = "GetShortPathName", CharSet = CharSet.Auto, SetLastError = true)]
+        private static extern uint GetShortPathNameW([MarshalAs(UnmanagedType.LPTStr)] string lpszLongPath, [MarshalAs(UnmanagedType.LPTStr)] StringBuilder lpszShortPath,
             int cchBuffer);
     }
 }

@@ -158,13 +158,22 @@ namespace Almeto.Gui.Core
     }
 
     /// <summary>
-    /// OpenFileDlg: lets the user pick files (Filter, Title); the result is whether they did,
-    /// FileNames holds them.
+    /// OpenFileDlg: lets the user pick files (Filter, Title, or those of the dialog DlgName of the
+    /// script ScriptName); the result is whether they did, FileNames holds them.
     /// </summary>
     public class OpenFileDlgCommand : GuiCommand
     {
         public override bool Execute(ref object result)
         {
+            string script = values_.Get("ScriptName") as string;
+            if (script != null)
+            {
+                using (GuiForm named = ScriptLoader.Load(script, (string)values_.Get("DlgName")))
+                {
+                    values_.Set("Title", named.Text);
+                    values_.Set("Filter", named.GetProperty("Filter"));
+                }
+            }
             using (OpenFileDialog dialog = new OpenFileDialog())
             {
                 dialog.Multiselect = true;

@@ -123,7 +123,7 @@ namespace Almeto.Gui.Core
                 return false;
             }
             object sender = target_ is GuiForm ? (object)target_ : this;
-            Delegate relay = Delegate.CreateDelegate(info.EventHandlerType, new Relay(sender, handler), "Fire");
+            Delegate relay = Delegate.CreateDelegate(info.EventHandlerType, new Relay(sender, handler), typeof(Relay).GetMethod("Fire"));
             info.AddEventHandler(target_, relay);
             lock (relays_.SyncRoot)
             {

@@ -92,7 +92,8 @@ namespace Almeto.Gui.Core
     /// Builds a form from a script: &lt;Script&gt;&lt;Layout Name="L"&gt;&lt;Form Name="F" ...&gt;
     /// holds the form "L.F". Each element is a WinForms type (or one of this layer's controls),
     /// each attribute a property; one the type lacks is kept by the layer (MouseOverText); a value
-    /// "@Table.KEY" comes from the string table.
+    /// "@Table.KEY" comes from the string table; ShowsDialog="Script.xml Layout.Dialog" opens that
+    /// dialog on the control's Click.
     /// </summary>
     public static class ScriptLoader
     {
@@ -166,7 +167,12 @@ namespace Almeto.Gui.Core
             }
             foreach (XmlAttribute attribute in element.Attributes)
             {
-                if (attribute.Name != "Name")
+                if (attribute.Name == "ShowsDialog")
+                {
+                    string[] dialog = attribute.Value.Split(' ');
+                    wrapper.AddEventHandler("Click", delegate { Almeto.Gui.FunctionDefBase.CommonCmdWrapper.DisplayPopupDialog(dialog[0], dialog[1]); });
+                }
+                else if (attribute.Name != "Name")
                 {
                     string value = attribute.Value;
                     wrapper.SetProperty(attribute.Name, value.StartsWith("@") ? StringTable.Load(value.Substring(1), StringTable.DefaultFile) : value);

@@ -171,9 +171,14 @@ namespace Almeto.Gui.FunctionDefBase
             return DisplayPopupDialog(scriptFile, layoutDotDialog, null);
         }
 
-        /// <summary> Hides one panel of the container and shows another (with the session). </summary>
+        /// <summary>
+        /// Hides one panel of the container's form and shows another (with the session); a panel
+        /// may name itself as the container.
+        /// </summary>
         public static bool ChangePanel(IGuiContainerControl container, string fromPanel, string toPanel, GuiSessionData sessionData)
         {
+            GuiControl panel = container as GuiControl;
+            container = panel == null ? container : panel.Form;
             IGuiControl from = container.LookupControl(fromPanel);
             IGuiControl to = container.LookupControl(toPanel);
             if (from == null || to == null)
