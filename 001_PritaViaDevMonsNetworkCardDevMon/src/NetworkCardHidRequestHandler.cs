@@ -15,7 +15,7 @@ namespace PritaVia.DevMons.NetworkCardDevMon
         private string xmltag_devmon_request = "Devmon_Request";
         private string xmltag_hid_report = "hid_report";
 
-        protected const string ipc_msg_name = "IPC_MSG_MCM_NETWORK_CARD_STATUS_CHANGE";
+        protected const string ipc_msg_name = "NETWORK_CARD_INSERTED";
         private string[] supportedReqList = new string[] { "NETWORK_CARD_INSERTED" };
 
         IActionHandler actionHandler_ = null;
@@ -229,7 +229,7 @@ namespace PritaVia.DevMons.NetworkCardDevMon
                     {
                         // Response for NETWORK_CARD
                         // <hid_report> ... data..... </hid_report>
-                        HidData = hidNodeList[0].InnerXml;
+                        HidData = hidNodeList[0].OuterXml;
                     }
                     else
                     {

@@ -191,9 +191,9 @@ namespace PritaVia.DevMons.ScanDevMon
 					nodeList = xdocHidData.GetElementsByTagName(xmltag_hid_report);
 					if(nodeList.Count == 1)
 					{
-						// InnerXml keeps the markup of the report's children, which is forwarded
-						// as the DATA value.
-						hidData = nodeList[0].InnerXml;
+						// OuterXml keeps the report with its children, one XML document that is
+						// forwarded as the DATA value.
+						hidData = nodeList[0].OuterXml;
 					}
 					else
 					{

@@ -7,6 +7,8 @@ using Almeto.Framework.Public;
 using Almeto.IPCListeners.Messages;
 using Almeto.IPCListeners.IPCMessages;
 using System.Reflection;
+using DownloadAppListMsg = Almeto.WinIpcListeners.Messages.DownloadAppListMsg;
+using AppListIndexQueryRspMsg = Almeto.WinIpcListeners.Messages.AppListIndexQueryRspMsg;
 
 namespace Almeto.IPCListeners
 {
@@ -203,6 +205,8 @@ namespace Almeto.IPCListeners
 
             downloadAppListMsg.UniqueId = droneUniqueId_;
             downloadAppListMsg.DeviceName = ipcmsg.DeviceName;
+            // required by the message; SEND_SHUTDOWN stays false, this listener ends the run itself
+            downloadAppListMsg.ShutdownId = ToString();
 
             logger_.Log("Requesting DownloadAppList Drone to Download the app list", LogLevel.V);
 
@@ -331,7 +335,7 @@ namespace Almeto.IPCListeners
 
                     // Any return code other than ALMETO_SUCCESS aborts the scan; the exception
                     // reaches the catch in Receive, so serviceScanSilent_ is never invoked.
-                    if (rspMsg.Return_Code == "ALMETO_SUCCESS")
+                    if (rspMsg.ReturnCode == "ALMETO_SUCCESS")
                     {
                         msg.Destination = rspMsg.Destination;
                         logger_.Log("Destination: {0}", LogLevel.V, msg.Destination);
@@ -348,7 +352,7 @@ namespace Almeto.IPCListeners
                     else
                     {
                         string exception = string.Format(
-                            "AppListIndexQueryRspMsg.Return_Code = {0}\n", rspMsg.Return_Code);
+                            "AppListIndexQueryRspMsg.Return_Code = {0}\n", rspMsg.ReturnCode);
                         exception += string.Format("Index = {0}", rspMsg.Index);
 
                         logger_.Log(exception, LogLevel.W);

@@ -222,7 +222,7 @@ namespace Almeto.Framework.Public
             }
         }
 
-        /// <summary> Disposes every drone the host created and forgets every receiver. </summary>
+        /// <summary> Disposes (or destroys) every drone the host created and forgets every receiver. </summary>
         public static void Destroy()
         {
             AlmetoFramework framework;
@@ -245,9 +245,15 @@ namespace Almeto.Framework.Public
             foreach (object drone in drones)
             {
                 IDisposable disposable = drone as IDisposable;
+                // a singleton drone (private constructor, static Instance) ends through its static Destroy
+                MethodInfo destroy = drone.GetType().GetMethod("Destroy", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
                 try
                 {
-                    if (disposable != null)
+                    if (destroy != null)
+                    {
+                        destroy.Invoke(null, null);
+                    }
+                    else if (disposable != null)
                     {
                         disposable.Dispose();
                     }

@@ -85,7 +85,7 @@ namespace Almeto.IPCListeners.Messages
       public System.Collections.ArrayList SourceList
       {
          // Returns null when absent, so callers must check before indexing the expected two paths.
-         get { return (System.Collections.ArrayList)this.msg_.Get(Key.SourceList, null); }
+         get { return (System.Collections.ArrayList)this.msg_.Get(Key.SourceList); }
          set { this.msg_.Set(Key.SourceList, value); }
       }
 
