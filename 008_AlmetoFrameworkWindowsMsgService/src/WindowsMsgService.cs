@@ -353,6 +353,7 @@ namespace Almeto.Framework.WindowsMsgService
                 // The form is created on the pump thread so that its window belongs to the thread
                 // that runs the message loop.
                 winMsgRcvrForm_ = new HiddenWinMsgReceiverForm();
+                windowsMsgPumpContext_ = new ApplicationContext();
                 winMsgRcvrForm_.Inject(logger_.Clone(winMsgRcvrForm_));
                 winMsgRcvrForm_.HidReportReceived += new HidReportReceivedHandler(OnEventHidReportReceived);
                 
@@ -367,7 +368,7 @@ namespace Almeto.Framework.WindowsMsgService
 
                 // Run with no form keeps the hidden window from being shown and from closing the
                 // loop; only Application.ExitThread stops it.
-                Application.Run(); 
+                Application.Run(windowsMsgPumpContext_); 
             }
         }
 
@@ -574,6 +575,9 @@ namespace Almeto.Framework.WindowsMsgService
 
             try 
             {
+                // Mono posts the quit of a loop that has no main form to the process's first UI
+                // thread; naming the form (the loop runs already, so it stays hidden) sends it here.
+                windowsMsgPumpContext_.MainForm = winMsgRcvrForm_;
                 // Right now if the thread that is running the form is different 
                 // than the thread here, just exit application.
                 if (winMsgRcvrForm_.InvokeRequired)
@@ -672,6 +676,11 @@ namespace Almeto.Framework.WindowsMsgService
         /// The windows message pump thread object.
         /// </summary>
         [NonSerialized] private Thread              windowsMsgPumpThread_;
+
+        /// <summary>
+        /// The context of the windows message pump's loop.
+        /// </summary>
+        [NonSerialized] private ApplicationContext  windowsMsgPumpContext_;
 
         /// <summary>
         /// hid report file name prefix
