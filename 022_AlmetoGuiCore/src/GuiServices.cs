@@ -157,6 +157,7 @@ namespace Almeto.Gui.Core
         private GuiForm mainForm_;
         private ArrayList shutdownIds_ = new ArrayList();
         private bool silent_;
+        private ApplicationContext silentContext_ = new ApplicationContext();
 
         private GuiLayer(bool silent)
         {
@@ -226,7 +227,7 @@ namespace Almeto.Gui.Core
         {
             if (silent_)
             {
-                System.Windows.Forms.Application.Run();
+                System.Windows.Forms.Application.Run(silentContext_);
             }
             else
             {
@@ -313,7 +314,15 @@ namespace Almeto.Gui.Core
         /// <summary> Ends the message loop; callable from any thread. </summary>
         public void Exit()
         {
-            BeginInvoke(System.Windows.Forms.Application.ExitThread);
+            // Mono posts the quit of a loop that has no main form to the process's first UI thread
+            // (008's pump, in a silent run); a main form named now, not shown, takes it to this one
+            BeginInvoke(delegate
+            {
+                Form quit = new Form();
+                IntPtr handle = quit.Handle;
+                silentContext_.MainForm = quit;
+                System.Windows.Forms.Application.ExitThread();
+            });
         }
 
         /// <summary> Shuts the function definitions down and forgets the services; on the UI thread. </summary>
