@@ -10,14 +10,20 @@ using Almeto.Framework.Public;
 namespace Almeto.Gui.Core
 {
     /// <summary>
-    /// Finds the scripts and string tables beside the executable. A name that differs from the
+    /// Finds the scripts and string tables beside the program. A name that differs from the
     /// file's only in case still finds it.
     /// </summary>
     public static class GuiFiles
     {
+        /// <summary> The program's folder (where its library is). </summary>
+        public static string Folder
+        {
+            get { return Path.GetDirectoryName(typeof(GuiFiles).Assembly.Location); }
+        }
+
         public static string Find(string fileName)
         {
-            string directory = AppDomain.CurrentDomain.BaseDirectory;
+            string directory = Folder;
             string path = Path.Combine(directory, fileName);
             if (File.Exists(path))
             {

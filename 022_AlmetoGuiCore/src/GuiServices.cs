@@ -157,7 +157,8 @@ namespace Almeto.Gui.Core
         private GuiForm mainForm_;
         private ArrayList shutdownIds_ = new ArrayList();
         private bool silent_;
-        private ApplicationContext silentContext_ = new ApplicationContext();
+        private volatile bool exiting_;
+        private ApplicationContext context_ = new ApplicationContext();
 
         private GuiLayer(bool silent)
         {
@@ -190,7 +191,6 @@ namespace Almeto.Gui.Core
         {
             Almeto.Gui.SplashScreen.SplashScreen.WaitClosed();
             GuiLayer layer = new GuiLayer(silent);
-            instance_ = layer;
             layer.marshal_ = new Control();
             IntPtr handle = layer.marshal_.Handle;
             layer.messenger_ = new GuiMessenger(layer);
@@ -216,6 +216,7 @@ namespace Almeto.Gui.Core
                 }
             }
             layer.logger_.Log("GUI layer started (silent={0}, {1} function definitions)", LogLevel.INFO, silent, layer.functionDefinitions_.Count);
+            instance_ = layer;
             return layer;
         }
 
@@ -225,15 +226,12 @@ namespace Almeto.Gui.Core
         /// </summary>
         public void Run()
         {
-            if (silent_)
-            {
-                System.Windows.Forms.Application.Run(silentContext_);
-            }
-            else
+            if (!silent_)
             {
                 ShowGUI(true, null);
-                System.Windows.Forms.Application.Run(mainForm_);
+                context_.MainForm = mainForm_;
             }
+            System.Windows.Forms.Application.Run(context_);
         }
 
         /// <summary>
@@ -314,15 +312,31 @@ namespace Almeto.Gui.Core
         /// <summary> Ends the message loop; callable from any thread. </summary>
         public void Exit()
         {
-            // Mono posts the quit of a loop that has no main form to the process's first UI thread
-            // (008's pump, in a silent run); a main form named now, not shown, takes it to this one
-            BeginInvoke(delegate
+            exiting_ = true;
+            BeginInvoke(EndLoop);
+        }
+
+        /// <summary>
+        /// Ends the loop by its context's main form going: under Mono only the first UI thread of a
+        /// process gets the quit message of Application.ExitThread.
+        /// </summary>
+        private void EndLoop()
+        {
+            Form end = new Form();
+            IntPtr handle = end.Handle;
+            context_.MainForm = end;
+            end.Dispose();
+        }
+
+        /// <summary> Shows a dialog; if the run ended meanwhile, its modal loop took the end: end again. </summary>
+        public DialogResult ShowDialog(Form dialog)
+        {
+            DialogResult result = mainForm_ != null && mainForm_.Visible ? dialog.ShowDialog(mainForm_) : dialog.ShowDialog();
+            if (exiting_)
             {
-                Form quit = new Form();
-                IntPtr handle = quit.Handle;
-                silentContext_.MainForm = quit;
-                System.Windows.Forms.Application.ExitThread();
-            });
+                EndLoop();
+            }
+            return result;
         }
 
         /// <summary> Shuts the function definitions down and forgets the services; on the UI thread. </summary>
@@ -333,6 +347,13 @@ namespace Almeto.Gui.Core
                 definition.ShutDown();
             }
             AlmetoFramework.Instance.Unregister(messenger_);
+            foreach (Form form in new ArrayList(System.Windows.Forms.Application.OpenForms))
+            {
+                if (!form.InvokeRequired)
+                {
+                    form.Dispose();
+                }
+            }
             marshal_.Dispose();
             if (instance_ == this)
             {

@@ -95,7 +95,7 @@ namespace Almeto.Gui.FunctionDefBase
         public static string GetFileNameFromPDS(string key)
         {
             string name = AlmetoFramework.Instance.GetPersistentDataStore().Get(PDSRootKey.PRODUCT, "/Help/" + key) as string;
-            return string.IsNullOrEmpty(name) ? string.Empty : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
+            return string.IsNullOrEmpty(name) ? string.Empty : Path.Combine(GuiFiles.Folder, name);
         }
 
         public static bool LaunchHelp(IGuiContainerControl owner, string file)
@@ -161,8 +161,7 @@ namespace Almeto.Gui.FunctionDefBase
         {
             using (GuiForm dialog = GuiLayer.Instance.Forms.CreateForm(scriptFile, layoutDotDialog, sessionData))
             {
-                GuiForm owner = GuiLayer.Instance.MainForm;
-                return owner != null && owner.Visible ? dialog.ShowDialog(owner) : dialog.ShowDialog();
+                return GuiLayer.Instance.ShowDialog(dialog);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Text.RegularExpressions;
 using Almeto.Framework.Public;
 
@@ -48,7 +49,7 @@ namespace Almeto.Drones.AppLaunch
             {
                 ProcessStartInfo start = new ProcessStartInfo(program, arguments);
                 start.UseShellExecute = false;
-                start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                start.WorkingDirectory = Path.GetDirectoryName(typeof(AppLaunchDrone).Assembly.Location);
                 Process.Start(start).Dispose();
                 logger_.Log("Launched {0}: {1} {2}", LogLevel.INFO, target, program, arguments);
                 rsp.Set("return_code", "ALMETO_SUCCESS");
