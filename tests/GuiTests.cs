@@ -164,6 +164,7 @@ namespace Almeto.Tests
         public void WelcomeButtonsShowTheirTextAndMoveOn()
         {
             Collector scanner = Listen("SERVICE_SCAN_SILENT");
+            Collector cards = Listen("SERVICE_MCM_USER");
             ShowMain();
             IGuiControl label = Ctrl("MainPanel", "Label1");
             // read in the same turn of the UI thread: the pointer, elsewhere, makes X send a leave
@@ -178,6 +179,9 @@ namespace Almeto.Tests
             Back(0);
             Click("Main", "Help_with_Current_Screen");
             Assert.Equal("2000", Launched("to_help").Get("topic_id"));
+
+            Click("MainPanel", "TransferPhotosBtn");
+            cards.WaitFor(m => m.Id == "MSG_MCM_FUNCTION_INVOKE" && (string)m.Get("FUNCTION_NAME") == "TransferBtnClick" && (string)m.Get("ADAPTER_NAME") == "MCM");
 
             Click("MainPanel", "PrintBorderLessPhotosBtn");
             Assert.Equal("PhotoPanel", Panel);

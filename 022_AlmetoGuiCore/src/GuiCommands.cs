@@ -20,6 +20,7 @@ namespace Almeto.Gui.Core
             AddCommand("FunctionInvoke", typeof(FunctionInvokeCommand));
             AddCommand("OpenFileDlg", typeof(OpenFileDlgCommand));
             AddCommand("InkCanisterSetInfoCmd", typeof(InkCanisterSetInfoCommand));
+            AddCommand("MCMFunctionInvokeCmd", typeof(MCMFunctionInvokeCommand));
         }
 
         /// <summary> Makes a kind of command known under its name. </summary>
@@ -211,6 +212,24 @@ namespace Almeto.Gui.Core
                 layer.BeginInvoke(delegate { target.SetProperty("InkInfo", reply ?? new GenericMessage("MSG_COMX_INK_PERCENTAGE_RSP")); });
             });
             return true;
+        }
+    }
+
+    /// <summary>
+    /// MCMFunctionInvokeCmd: asks the memory-card adapter "Adapter Name" (SERVICE_MCM_USER,
+    /// MSG_MCM_FUNCTION_INVOKE) to run "Function Name" for the selected device.
+    /// </summary>
+    public class MCMFunctionInvokeCommand : GuiCommand
+    {
+        public override bool Execute(ref object result)
+        {
+            IGuiCommand post = new PostMessageCommand();
+            post.Set("ServiceID", "SERVICE_MCM_USER");
+            post.Set("MessageID", "MSG_MCM_FUNCTION_INVOKE");
+            post.Set("FUNCTION_NAME", values_.Get("Function Name"));
+            post.Set("ADAPTER_NAME", values_.Get("Adapter Name"));
+            post.Set("DEVICE_NAME", DeviceInfoUtil.SelectedDevice);
+            return post.Execute(ref result);
         }
     }
 }
