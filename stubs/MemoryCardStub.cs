@@ -1,6 +1,6 @@
 // Stands in for the memory-card services SERVICE_MCM (a card came in) and SERVICE_MCM_USER (copy
-// or move from a card): no card reader can be had here, so it logs what it was asked and gives
-// back the shutdown count.
+// or move from a card, and the screens' memory-card adapter): no card reader can be had here, so
+// it logs what it was asked and gives back the shutdown count.
 using System;
 using System.Collections;
 using Almeto.Framework.Public;
@@ -33,6 +33,12 @@ namespace Almeto.Stubs
             ArrayList sources = (ArrayList)msg.Get("SOURCE_LIST", (object)new ArrayList());
             logger_.Log("Card task {0} ({1}): {2}", LogLevel.INFO, msg.Get("OPERATION"),
                 msg.Get("IS_DIRECTORY", false) ? "directories" : "files", string.Join(", ", (string[])sources.ToArray(typeof(string))));
+        }
+
+        /// <summary> A function of the screens' memory-card adapter (e.g. TransferBtnClick). </summary>
+        public void OnMsgMCM_FUNCTION_INVOKE(GenericMessage msg)
+        {
+            logger_.Log("Memory-card adapter {0}: {1} for {2}", LogLevel.INFO, msg.Get("ADAPTER_NAME"), msg.Get("FUNCTION_NAME"), msg.Get("DEVICE_NAME"));
         }
     }
 }

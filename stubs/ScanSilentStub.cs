@@ -19,7 +19,12 @@ namespace Almeto.Stubs
         /// <summary> A scan of one area of the device, to the destination. </summary>
         public void OnMsgSCAN_START_SILENT(GenericMessage msg)
         {
-            foreach (IDataStore area in (ArrayList)msg.Get("SCAN_AREA_LIST", (object)new ArrayList()))
+            ArrayList areas = (ArrayList)msg.Get("SCAN_AREA_LIST", (object)new ArrayList());
+            if (areas.Count == 0)
+            {
+                logger_.Log("Scan asked of {0}: whole glass, to {1}", LogLevel.INFO, msg.Get("DEVICE_NAME"), msg.Get("DESTINATION"));
+            }
+            foreach (IDataStore area in areas)
             {
                 logger_.Log("Scan asked of {0}: {1} at {2}x{3} dpi, area {4}x{5} at ({6},{7}), to {8} {9}", LogLevel.INFO,
                     msg.Get("DEVICE_NAME"), msg.Get("COLOR_DEPTH"), msg.Get("HORIZONTAL_RES"), msg.Get("VERTICAL_RES"),
