@@ -88,6 +88,8 @@ namespace Almeto.Framework.Public
                 logger_.Log("No display: the windows-message service is not started", LogLevel.W);
                 return;
             }
+            // libgdiplus draws text on one thread at a time: the service's window waits for the splash
+            Almeto.Gui.SplashScreen.SplashScreen.WaitClosed();
             GenericMessage start = new GenericMessage("MSG_WINDOWS_MSG_SERVICE_START_REQ");
             start.Set("UNIQUE_ID", "ApplicationLayer");
             GenericMessage rsp = windowsMsgService_(start);
