@@ -36,6 +36,18 @@ namespace Almeto.Drones.Clipboard
 		private ClipboardWatcher()
 		{
 			logger_ = Logger.Create(this);
+			try
+			{
+				Marshal.Prelink(typeof(HiddenForm).GetMethod("SetClipboardViewer"));
+			}
+			catch (Exception ex)
+			{
+				logger_.Log("No clipboard viewer chain ({0}); listening to the X server's clipboard owner changes", LogLevel.INFORM, ex.GetType().Name);
+				ownerChanges_ = true;
+				// Mono's toolkit runs message loops only on the thread it started on: start it here,
+				// on the thread that makes the drone (the program's UI thread), not on the watcher's.
+				System.Drawing.Point pointer = Control.MousePosition;
+			}
 			thread_ = new Thread(new ThreadStart(Run));
 			thread_.Name = "ClipboardWatcher";
 			thread_.IsBackground = true;
@@ -116,14 +128,8 @@ namespace Almeto.Drones.Clipboard
 		private void Run()
 		{
 			logger_.LogEnter("Run");
-			try
+			if (ownerChanges_)
 			{
-				Marshal.Prelink(typeof(HiddenForm).GetMethod("SetClipboardViewer"));
-			}
-			catch (Exception ex)
-			{
-				logger_.Log("No clipboard viewer chain ({0}); listening to the X server's clipboard owner changes", LogLevel.INFORM, ex.GetType().Name);
-				ownerChanges_ = true;
 				WatchOwnerChanges();
 				logger_.LogExit("Run");
 				return;
