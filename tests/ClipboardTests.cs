@@ -121,6 +121,13 @@ namespace Almeto.Tests
             Assert.Equal("CUT_TO", alerts_.WaitFor(m => m.Id == "MSG_CLIPBOARD_PASTE_ALERT").Get("OPERATION"));
             Assert.True(File.Exists(Path.Combine(target_, "a.txt")) && File.Exists(Path.Combine(target_, "b.jpg")));
             Assert.False(File.Exists(In("a.txt")) || File.Exists(In("b.jpg")));
+            // a cut pastes once: the clipboard is emptied after the move
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (Query("") != "NONE" && DateTime.Now < end)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.Equal("NONE", Query(""));
         }
 
         [Fact]

@@ -18,14 +18,18 @@ namespace Almeto.Drones.FileManager
 	public class FileInfoDrone
 	{
 		private Logger logger_;
-		private GenericMessage.Handler fileInfoAlerts_ = DevNull.MessageHandler;
+		private GenericMessage.HandlerWithReply fileInfoAlerts_ = DevNull.MessageHandlerWithReply;
 
 		public FileInfoDrone()
 		{
 			logger_ = Logger.Create(this);
 		}
 
-		public void InjectSERVICE_FILE_INFO_ALERTS(GenericMessage.Handler handler)
+		/// <summary>
+		/// Alerts are handed over on this drone's thread, so they arrive in the order they tell of
+		/// (one-way sends each take a thread of their own, and the 100 percent one could come first).
+		/// </summary>
+		public void InjectSERVICE_FILE_INFO_ALERTS(GenericMessage.HandlerWithReply handler)
 		{
 			fileInfoAlerts_ = handler;
 		}
