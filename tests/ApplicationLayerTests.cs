@@ -11,6 +11,7 @@ namespace Almeto.Tests
         [Fact]
         public void SilentRunLoadsTheListedDronesAndEndsOnAppStop()
         {
+            UseFreePort();
             ApplicationLayer layer = ApplicationLayer.Instance;
             layer.Initialize(true);
             Assert.False(layer.AppLayerThread.Join(1000));

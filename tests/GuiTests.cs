@@ -299,6 +299,7 @@ namespace Almeto.Tests
         public void SilentRunShowsTheWindowOnShowUiAndCountsItOutWhenClosed()
         {
             Collector shutdown = Listen("SERVICE_SHUTDOWN");
+            UseFreePort();
             ApplicationLayer layer = ApplicationLayer.Instance;
             layer.Initialize(true);
             for (DateTime end = DateTime.Now.AddSeconds(10); GuiLayer.Instance == null; Thread.Sleep(50))

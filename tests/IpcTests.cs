@@ -27,10 +27,7 @@ namespace Almeto.Tests
 
         public IpcTests()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            port_ = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            port_ = UseFreePort();
             PersistentDataStore pds = Host.PersistentDataStore;
             foreach (string key in new[] { ApplicationLayer.IpcListenersListKey, "/Stubs/DownloadAppList/AppList/" })
             {
@@ -40,7 +37,6 @@ namespace Almeto.Tests
             {
                 pds.Set(PDSRootKey.LOCAL_MACHINE, key, shipped_.Get(PDSRootKey.LOCAL_MACHINE, key));
             }
-            pds.Set(PDSRootKey.LOCAL_MACHINE, IpcListenerHost.PortKey, port_);
             // 006 loads the remote object's assembly from beside the executable: the runner's folder here
             pds.Set(PDSRootKey.LOCAL_MACHINE, "/ALMETO/FRAMEWORK/IPCLISTENERS/defaults/wko/assembly", typeof(IPCCommonObj).Assembly.Location);
         }

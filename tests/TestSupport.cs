@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Almeto.Framework.Public;
 using Xunit;
@@ -70,6 +72,17 @@ namespace Almeto.Tests
             Collector collector = new Collector();
             Host.Register(service, collector);
             return collector;
+        }
+
+        /// <summary> Points the listener host at a free port, away from a running program's. </summary>
+        protected int UseFreePort()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Host.PersistentDataStore.Set(PDSRootKey.LOCAL_MACHINE, IpcListenerHost.PortKey, port);
+            return port;
         }
 
         public virtual void Dispose()

@@ -24,6 +24,9 @@ namespace Almeto.Framework.Public
         private FrameworkLogger logger_;
         // service id -> ArrayList of receivers
         private Hashtable receivers_ = new Hashtable(StringComparer.OrdinalIgnoreCase);
+        // receiver -> the worker thread of the last one-way message sent to it
+        private Hashtable lastDelivery_ = new Hashtable();
+        public const int OrderWaitMilliseconds = 500;
         // drones created by the host, disposed at Destroy
         private ArrayList drones_ = new ArrayList();
 
@@ -153,7 +156,9 @@ namespace Almeto.Framework.Public
         }
 
         /// <summary>
-        /// One-way send: each receiver gets the message on a worker thread of its own.
+        /// One-way send: each receiver gets the message on a worker thread of its own. A receiver
+        /// gets its messages in the order they were sent, unless the one before is still being
+        /// handled after OrderWaitMilliseconds (a handler that waits for another message).
         /// </summary>
         public void Send(string service, GenericMessage msg)
         {
@@ -165,10 +170,22 @@ namespace Almeto.Framework.Public
             foreach (object receiver in receivers)
             {
                 object target = receiver;
-                Thread worker = new Thread(delegate() { Deliver(target, msg); });
-                worker.IsBackground = true;
-                worker.Name = service + " " + msg.Id;
-                worker.Start();
+                lock (lastDelivery_)
+                {
+                    Thread previous = lastDelivery_[target] as Thread;
+                    Thread worker = new Thread(delegate()
+                    {
+                        if (previous != null)
+                        {
+                            previous.Join(OrderWaitMilliseconds);
+                        }
+                        Deliver(target, msg);
+                    });
+                    worker.IsBackground = true;
+                    worker.Name = service + " " + msg.Id;
+                    lastDelivery_[target] = worker;
+                    worker.Start();
+                }
             }
         }
 
