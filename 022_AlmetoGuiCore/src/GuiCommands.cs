@@ -21,6 +21,7 @@ namespace Almeto.Gui.Core
             AddCommand("OpenFileDlg", typeof(OpenFileDlgCommand));
             AddCommand("InkCanisterSetInfoCmd", typeof(InkCanisterSetInfoCommand));
             AddCommand("MCMFunctionInvokeCmd", typeof(MCMFunctionInvokeCommand));
+            AddCommand("MSPPPreviewPaneCreateLayoutCmd", typeof(PreviewPaneCreateLayoutCommand));
         }
 
         /// <summary> Makes a kind of command known under its name. </summary>

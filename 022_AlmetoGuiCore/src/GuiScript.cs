@@ -99,7 +99,7 @@ namespace Almeto.Gui.Core
     /// holds the form "L.F". Each element is a WinForms type (or one of this layer's controls),
     /// each attribute a property; one the type lacks is kept by the layer (MouseOverText); a value
     /// "@Table.KEY" comes from the string table; ShowsDialog="Script.xml Layout.Dialog" opens that
-    /// dialog on the control's Click.
+    /// dialog on the control's Click; an &lt;Item&gt; is an entry of a list's Items.
     /// </summary>
     public static class ScriptLoader
     {
@@ -160,7 +160,11 @@ namespace Almeto.Gui.Core
             foreach (XmlNode child in element.ChildNodes)
             {
                 XmlElement childElement = child as XmlElement;
-                if (childElement != null)
+                if (childElement != null && childElement.Name == "Item")
+                {
+                    ((IList)component.GetType().GetProperty("Items").GetValue(component, null)).Add(childElement.InnerText);
+                }
+                else if (childElement != null)
                 {
                     Type type = typeof(Control).Assembly.GetType("System.Windows.Forms." + childElement.Name)
                         ?? typeof(ScriptLoader).Assembly.GetType("Almeto.Gui.Core." + childElement.Name);

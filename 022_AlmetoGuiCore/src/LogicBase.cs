@@ -337,7 +337,7 @@ namespace Almeto.Gui.FunctionDefBase
         /// <summary> Asks the scanner for a scan of the selected device, then moves on. </summary>
         protected void ScanToScreen(string destinationPanel)
         {
-            if (DisplayScanDialog(SessionData))
+            if (PostScanSilent(SessionData))
             {
                 ScreenNavigator.Of(Form).GoTo(this, destinationPanel, TransitionMode.Scan, false);
             }
@@ -381,7 +381,7 @@ namespace Almeto.Gui.FunctionDefBase
         /// Asks SERVICE_SCAN_SILENT to scan from the selected device to the session's destination;
         /// false when no device is selected.
         /// </summary>
-        protected bool DisplayScanDialog(GuiSessionData sessionData)
+        private bool PostScanSilent(GuiSessionData sessionData)
         {
             string device = GetSelectedDeviceName();
             if (string.IsNullOrEmpty(device))
@@ -399,6 +399,31 @@ namespace Almeto.Gui.FunctionDefBase
             scan.Set("DEVICE_NAME", device);
             scan.Set("DESTINATION", destination);
             return scan.Execute(ref result);
+        }
+
+        /// <summary>
+        /// Shows the selected device's scan dialog; the page scanned joins the active file list.
+        /// False when no device is selected or nothing was scanned.
+        /// </summary>
+        protected bool DisplayScanDialog(GuiSessionData sessionData)
+        {
+            string device = GetSelectedDeviceName();
+            if (string.IsNullOrEmpty(device))
+            {
+                GuiLogger.Log("No device selected to scan from", GuiLogger.Level.ERROR);
+                return false;
+            }
+            using (Almeto.Stubs.ScanDialog dialog = new Almeto.Stubs.ScanDialog(device))
+            {
+                if (GuiLayer.Instance.ShowDialog(dialog) != DialogResult.OK)
+                {
+                    return false;
+                }
+                ArrayList active = GetActiveFileList();
+                active.Add(dialog.ScannedFile);
+                UpdateActiveFileList(active, false);
+                return true;
+            }
         }
 
         public ArrayList GetActiveFileList()
@@ -475,7 +500,14 @@ namespace Almeto.Gui.FunctionDefBase
             get
             {
                 PrinterSettings settings = new PrinterSettings();
-                settings.PrinterName = GetSelectedDeviceName();
+                // a name the system does not know cannot be set (under Mono it throws)
+                foreach (string printer in PrinterSettings.InstalledPrinters)
+                {
+                    if (printer == GetSelectedDeviceName())
+                    {
+                        settings.PrinterName = printer;
+                    }
+                }
                 return settings;
             }
         }

@@ -91,6 +91,11 @@ namespace Almeto.Drones.LayoutMgr
 		{
 			GenericMessage rsp = Reply(msg, Key.CreateRsp, fail_);
 			PaperSize paper = PaperOf(msg);
+			if (paper == null)
+			{
+				logger_.Log("No paper to lay {0} out on", LogLevel.ERROR, msg.Get(Key.UniqueId));
+				return rsp;
+			}
 			try
 			{
 				PageLayout layout = new PageLayout(paper, (int)(long)msg.Get(Key.ImagePerPage),

@@ -1,4 +1,4 @@
-namespace Almeto.Drones.Common.Messages
+namespace Almeto.IPCListeners.Messages
 {
 	using System;
 	using System.Text;
@@ -34,16 +34,6 @@ namespace Almeto.Drones.Common.Messages
 			// Validation runs after all four fields are set, so a null fileName throws here from
 			// the constructor.
 			Validate();
-		}
-
-
-		/// <summary>
-		/// C'tor for a new message whose values are set one by one; not from a scanner unless set.
-		/// </summary>
-		public ImageMgrImageSetInfoMsg()
-		{
-			this.msg_ = new GenericMessage(Key.Id);
-			IsFromScanner = false;
 		}
 
 
