@@ -371,7 +371,9 @@ namespace Almeto.Drones.Clipboard
                 {
                     logger_.Log("Clipboard contains Files/Directories",LogLevel.DEBUG);
                     bool newDataFound = false;
-                    System.Collections.Specialized.StringCollection currentClipboardFileList = System.Windows.Forms.Clipboard.GetFileDropList();
+                    // Read as the string[] the wrapper stores: Mono's GetFileDropList casts it and throws.
+                    System.Collections.Specialized.StringCollection currentClipboardFileList = new System.Collections.Specialized.StringCollection();
+                    currentClipboardFileList.AddRange(System.Windows.Forms.Clipboard.GetData(DataFormats.FileDrop) as string[] ?? new string[0]);
                     // A change counts as new only if a stored file is missing from the drop list;
                     // e.g. stored {a,b} and drop list {a,b,c} gives no alert.
                     foreach (string fname in tempList)

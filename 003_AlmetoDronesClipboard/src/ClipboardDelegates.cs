@@ -4,20 +4,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Collections;
 
-using Almeto.Framework.Public.LogMessages;
 using Microsoft.Win32;
 
-using Almeto.Framework.Public.strings;
-using Almeto.Framework.Public.messages;
 using Almeto.Framework.Public;
 using System.Collections.Generic;
-using SCHEMAS.p4service2_10;
-using Almeto.Drones.Common.Logging;
 using System.Collections;
-using SCHEMAS.p4service2_10;
 using Almeto.Framework.Public;
-using Almeto.Framework.Public.LogMessages;
-using Almeto.Drones.Common.Logging;
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -135,6 +135,8 @@ namespace Almeto.Drones.Clipboard
 			// methods read back.
 			MemoryStream doMemStream = new MemoryStream(4);
 			doMemStream.Write(dropEffect, 0, dropEffect.Length);
+			// Rewound, so a clipboard that hands the stream back as it is (Mono's) is read from the start.
+			doMemStream.Position = 0;
 			data.SetData(PreferredDropEffect, doMemStream);
 			// SetDataObject without the copy flag keeps the data only while this process owns it.
 			System.Windows.Forms.Clipboard.SetDataObject(data);
@@ -275,7 +277,9 @@ namespace Almeto.Drones.Clipboard
 			{
 				logger_.Log("Clipboard has files/directories in it", LogLevel.FINEST);
 
-				StringCollection fileDropStrCollection = System.Windows.Forms.Clipboard.GetFileDropList();
+				// Read as the string[] Cut and Copy store: Mono's GetFileDropList casts it and throws.
+				StringCollection fileDropStrCollection = new StringCollection();
+				fileDropStrCollection.AddRange(System.Windows.Forms.Clipboard.GetData(DataFormats.FileDrop) as string[] ?? new string[0]);
 				if (fileDropStrCollection.Count <= 0)
 				{
 					logger_.Log("Could not find any files in the clipboard though clipboard says it has files inside it.", LogLevel.FINEST);
@@ -450,8 +454,8 @@ namespace Almeto.Drones.Clipboard
 					//jeez :-) finally read it as a byte.
 					byte[] b = new byte[4];
 					ms.Read(b, 0, 4);
-					// Here a first byte of 5 is what selects CUT_TO.
-					if (b[0] == 5)
+					// As in PasteFiles, the 2 that Cut writes selects CUT_TO.
+					if (b[0] == 2)
 					{
 						logger_.Log("Got a DropEffect to cut the image from clipboard.", LogLevel.FINEST);
 						opName = "CUT_TO";
@@ -611,8 +615,8 @@ namespace Almeto.Drones.Clipboard
 				}
 				else
 				{
-					logger_.Log("dropeffect stream returned {0}", LogLevel.FINEST, b[0]);
 					ms.Read(b, 0, 4);
+					logger_.Log("dropeffect stream returned {0}", LogLevel.FINEST, b[0]);
 				
 					// In this method only 2 means a move, which is the value Cut writes. Any other
 					// value, including 5 from Copy, is treated as a copy.

@@ -34,6 +34,7 @@ namespace Almeto.Framework.Public
         {
             pds_ = pds;
             logger_ = FrameworkLogger.Create("Almeto.Framework", "AlmetoFramework");
+            WorkController.Instance.Restart();
         }
 
         public static AlmetoFramework Instance

@@ -82,6 +82,12 @@ namespace Almeto.Framework.Public
             instance_.exiting_ = true;
         }
 
+        /// <summary> Lets work run again: a new host starts after an earlier one's drones exited. </summary>
+        internal void Restart()
+        {
+            instance_.exiting_ = false;
+        }
+
         /// <summary> Throws when the work of this thread was cancelled or the drone is exiting. </summary>
         public void ThrowIfSignalled()
         {

@@ -1,4 +1,4 @@
-namespace Almeto.IPCListeners.Messages
+namespace Almeto.Drones.Common.Messages
 {
 	using System;
 	using System.Text;
@@ -34,6 +34,16 @@ namespace Almeto.IPCListeners.Messages
 			// Validation runs after all four fields are set, so a null fileName throws here from
 			// the constructor.
 			Validate();
+		}
+
+
+		/// <summary>
+		/// C'tor for a new message whose values are set one by one; not from a scanner unless set.
+		/// </summary>
+		public ImageMgrImageSetInfoMsg()
+		{
+			this.msg_ = new GenericMessage(Key.Id);
+			IsFromScanner = false;
 		}
 
 
