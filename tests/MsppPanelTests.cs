@@ -60,10 +60,15 @@ namespace Almeto.Tests
 			get { return Target<FilmStrip>("MSPPFilmStrip1"); }
 		}
 
+		private ListView ListView
+		{
+			get { return (ListView)((GuiControl)Strip.List).Target; }
+		}
+
 		/// <summary> The film strip's items. </summary>
 		private ListView.ListViewItemCollection Items
 		{
-			get { return ((ListView)((GuiControl)Strip.List).Target).Items; }
+			get { return ListView.Items; }
 		}
 
 		private PreviewPane Pane
@@ -129,7 +134,10 @@ namespace Almeto.Tests
 		[Fact]
 		public void ThreeImagesAreLaidOutTwoAPageAndScansPerPageOrPaperRebuildTheLayout()
 		{
-			AddFiles(Image("red", Color.Red), Image("green", Color.Lime), Image("blue", Color.Blue));
+			string red = Image("red", Color.Red);
+			AddFiles(red, Image("green", Color.Lime), Image("blue", Color.Blue));
+			// the placeholder, then the thumbnail SERVICE_IMAGE_MGR sends
+			WaitUntil(() => ((Bitmap)ListView.LargeImageList.Images[red]).GetPixel(48, 48).ToArgb() == Color.Red.ToArgb());
 			OnUi(() => Pane.VisibleCanvasIndex = 1);
 			WaitUntil(() => Pane.VisibleCanvasImage != null);
 			// letter at 72 dpi: the blue image, alone on the second page, fills the upper cell
@@ -181,6 +189,26 @@ namespace Almeto.Tests
 			DataStore values = new DataStore();
 			values.Set("selection", selection);
 			return values;
+		}
+
+		[Fact]
+		public void ACutImagePastedBackComesFromTheTempFolder()
+		{
+			string name = "cut" + Guid.NewGuid().ToString("N");
+			string cut = Image(name, Color.Red);
+			AddFiles(cut, Image("blue", Color.Blue));
+			OnUi(() => Strip.Select(Selection(false, Path.Combine(folder_, "blue.png"))));
+			ItemMenu(0);
+			// the strip is filled again, with nothing selected: no page
+			WaitUntil(() => Items.Count == 1 && Pane.CanvasCount == 0);
+			Assert.Equal(Path.Combine(folder_, "blue.png"), OnUi(() => Items[0].Name));
+
+			ContextMenu menu = (ContextMenu)Prop("MSPPPanel", "MSPPFilmStrip1", "ContextMenu");
+			OnUi(() => typeof(Menu).Assembly.GetType("System.Windows.Forms.ContextMenu").GetMethod("OnPopup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty }));
+			Assert.True((bool)OnUi(() => menu.MenuItems[0].Enabled));
+			OnUi(() => { menu.MenuItems[0].PerformClick(); return null; });
+			string pasted = Path.Combine(Path.GetTempPath(), name + ".png");
+			WaitUntil(() => Items.Count == 2 && Strip.SelectedImageNames.Contains(pasted) && Pane.CanvasCount == 1);
 		}
 
 		[Fact]

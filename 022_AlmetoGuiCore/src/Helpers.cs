@@ -195,7 +195,7 @@ namespace Almeto.Gui.FunctionDefBase
         }
     }
 
-    /// <summary> File dialog filters by kind, from the string table FileFilterTable. </summary>
+    /// <summary> File types by kind, from the string table FileFilterTable, as the clipboard takes them ("*.png,*.jpg"). </summary>
     public static class SupportedFileTypes
     {
         public static string GetFilterString(string kind)

@@ -292,8 +292,40 @@ namespace Almeto.Gui.FunctionDefBase
             if (result)
             {
                 ScreenNavigator.Of(Form).Add(ContainerName, this);
+                RegisterClipboardArrived();
             }
             return result;
+        }
+
+        /// <summary>
+        /// Routes the clipboard's alerts (SERVICE_CLIPBOARD_ALERTS) and its replies to FileUtil's
+        /// requests to OnClipboardActivityArrived, OnClipboardProgressArrived and
+        /// OnClipboardAddEndArrived.
+        /// </summary>
+        private void RegisterClipboardArrived()
+        {
+            IGuiMessenger messenger = CoreFactory.GetService(typeof(IGuiMessenger)) as IGuiMessenger;
+            if (messenger == null)
+            {
+                return;
+            }
+            messenger.RegisterGUIMailBox(new string[] { "SERVICE_CLIPBOARD_ALERTS" });
+            messenger.AddEventHandler("MSG_CLIPBOARD_ACTIVITY_ALERT", delegate(object sender, GuiMessengerEventArgs e)
+            {
+                GenericMessage msg = e.GenericMessageObj;
+                OnClipboardActivityArrived(msg.Get("UNIQUE_ID") as string, msg.Get("IS_PASTE", false), msg.Get("NAME_LIST") as ArrayList);
+            });
+            messenger.AddEventHandler("MSG_CLIPBOARD_PASTE_ALERT", delegate(object sender, GuiMessengerEventArgs e)
+            {
+                GenericMessage msg = e.GenericMessageObj;
+                OnClipboardProgressArrived(msg.Get("UNIQUE_ID") as string, msg.Get("RETURN_CODE") as string, msg.Get("SOURCE_FILE_NAME") as string,
+                    msg.Get("TARGET_FILE_NAME") as string, msg.Get("OPERATION") as string, Convert.ToInt32(msg.Get("PROGRESS_PERCENTAGE", (object)0)));
+            });
+            messenger.AddEventHandler("MSG_CLIPBOARD_ADD_FILES_RSP", delegate(object sender, GuiMessengerEventArgs e)
+            {
+                GenericMessage msg = e.GenericMessageObj;
+                OnClipboardAddEndArrived(msg.Get("UNIQUE_ID") as string, msg.Get("RETURN_CODE") as string, msg.Get("NAME_LIST") as ArrayList, msg.Get("OPERATION") as string);
+            });
         }
 
         /// <summary> Reads the session and tells the help popup which topic this screen has. </summary>
@@ -474,6 +506,7 @@ namespace Almeto.Gui.FunctionDefBase
             {
                 return null;
             }
+            messenger.RegisterGUIMailBox(new string[] { "SERVICE_IMAGE_MGR_ALERTS" });
             messenger.AddEventHandler("MSG_IMAGE_THUMBNAIL_ALERT", handler);
             return handler;
         }

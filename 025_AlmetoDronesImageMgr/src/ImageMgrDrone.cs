@@ -14,7 +14,9 @@ namespace Almeto.Drones.ImageMgr
 	/// The image manager, with what the clipboard asks of it: the information it keeps on an image
 	/// file (MSG_IMAGE_MGR_IMAGE_SET_INFO sets it, MSG_IMAGE_MGR_IMAGE_INFO_REQ reads it), copies of
 	/// image files (MSG_IMAGE_MGR_COPY_REQ) and image files made from an image in memory
-	/// (MSG_IMAGE_CREATE_REQ). Nothing here edits an image, so none reads as modified.
+	/// (MSG_IMAGE_CREATE_REQ); and what the screens ask of it: thumbnails (MSG_IMAGE_THUMBNAIL) and
+	/// forgetting files that left a screen (MSG_IMAGE_MGR_PURGE_FILE). Nothing here edits an image,
+	/// so none reads as modified.
 	/// </summary>
 	[AlmetoDrone("SERVICE_IMAGE_MGR")]
 	public class ImageMgrDrone
@@ -23,12 +25,58 @@ namespace Almeto.Drones.ImageMgr
 		private const string fail_ = "ALMETO_FAIL";
 
 		private Logger logger_;
+		private GenericMessage.Handler alerts_ = DevNull.MessageHandler;
 		// full file name -> ImageMgrImageSetInfoMsg with what was last set for that file
 		private Hashtable images_ = Hashtable.Synchronized(new Hashtable(StringComparer.Ordinal));
 
 		public ImageMgrDrone()
 		{
 			logger_ = Logger.Create(this);
+		}
+
+		public void InjectSERVICE_IMAGE_MGR_ALERTS(GenericMessage.Handler handler)
+		{
+			alerts_ = handler;
+		}
+
+		/// <summary>
+		/// Sends a thumbnail of each file of name_list, as large as fits width x height, as
+		/// MSG_IMAGE_THUMBNAIL_ALERT (unique_id, file_name, image); a file that is no image gets none.
+		/// </summary>
+		public void OnMsgIMAGE_THUMBNAIL(GenericMessage msg)
+		{
+			int width = Convert.ToInt32(msg.Get("width"));
+			int height = Convert.ToInt32(msg.Get("height"));
+			foreach (string fileName in (ArrayList)msg.Get("name_list"))
+			{
+				try
+				{
+					Bitmap thumbnail;
+					using (Image image = Image.FromFile(fileName))
+					{
+						float scale = Math.Min(1f, Math.Min((float)width / image.Width, (float)height / image.Height));
+						thumbnail = new Bitmap(image, Math.Max(1, (int)(image.Width * scale)), Math.Max(1, (int)(image.Height * scale)));
+					}
+					GenericMessage alert = new GenericMessage("MSG_IMAGE_THUMBNAIL_ALERT");
+					alert.Set("unique_id", msg.Get("unique_id"));
+					alert.Set("file_name", fileName);
+					alert.Set("image", thumbnail);
+					alerts_(alert);
+				}
+				catch (Exception ex)
+				{
+					logger_.Log("No thumbnail of " + fileName, ex);
+				}
+			}
+		}
+
+		/// <summary> Forgets what it keeps on the files of name_list. </summary>
+		public void OnMsgIMAGE_MGR_PURGE_FILE(GenericMessage msg)
+		{
+			foreach (string fileName in (ArrayList)msg.Get("name_list"))
+			{
+				images_.Remove(Path.GetFullPath(fileName));
+			}
 		}
 
 		public void OnMsgIMAGE_MGR_IMAGE_SET_INFO(GenericMessage msg)
