@@ -39,6 +39,7 @@ namespace Almeto.Gui.Core
         private GuiControl listControl_;
         private ArrayList selected_ = new ArrayList();
         private string imageFileName_;
+        private ContextMenu contextMenu_ = new ContextMenu(new MenuItem[] { new MenuItem("Paste") });
 
         public event EventHandler SelectionChanged;
         public event EventHandler ItemClick;
@@ -53,9 +54,18 @@ namespace Almeto.Gui.Core
             list_.SelectedIndexChanged += OnSelectedIndexChanged;
             list_.MouseUp += OnListMouseUp;
             Controls.Add(list_);
-            ContextMenu = new ContextMenu(new MenuItem[] { new MenuItem("Paste") });
             listControl_ = new GuiControl(list_, null);
             listControl_.SetProperty("DefaultItemProperties", new GuiControl(itemProperties_, null));
+        }
+
+        /// <summary>
+        /// The strip's own menu (Paste). The strip shows it, or the item menu, itself: a menu set on
+        /// the control would open on every right click, the items' too.
+        /// </summary>
+        public override ContextMenu ContextMenu
+        {
+            get { return contextMenu_; }
+            set { contextMenu_ = value; }
         }
 
         /// <summary> The strip's list, whose DefaultItemProperties hold the item menu. </summary>
