@@ -61,22 +61,14 @@ namespace Almeto.Framework.Public
     }
 
     /// <summary>
-    /// Parameter handed to the injector for one inject method; -1 asks for a reply sender that
-    /// waits as long as the receiver takes.
+    /// Parameter for one inject method; -1 asks for a reply sender that waits as long as the
+    /// receiver takes, which is what every reply sender of this host does.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false)]
     public class AlmetoInjectionParmsAttribute : Attribute
     {
-        private int parm_;
-
         public AlmetoInjectionParmsAttribute(int parm)
         {
-            parm_ = parm;
-        }
-
-        public int Parm
-        {
-            get { return parm_; }
         }
     }
 }

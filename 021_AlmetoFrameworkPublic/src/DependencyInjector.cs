@@ -20,12 +20,6 @@ namespace Almeto.Framework.Public
             return new DependencyResolver(sid);
         }
 
-        /// <summary> Service id of the object being resolved for. </summary>
-        public string Sid
-        {
-            get { return sid_; }
-        }
-
         public GenericMessage.Handler GetHandler(string service)
         {
             return delegate(GenericMessage msg) { AlmetoFramework.Instance.Send(service, msg); };
