@@ -175,7 +175,7 @@ namespace Almeto.Tests
             Click("MainPanel", "ScanBtn");
             Assert.Equal("ScanEditPanel", Panel);
             Assert.Equal("Scan", Session("Destination"));
-            scanner.WaitFor(m => m.Id == "MSG_SCAN_START_SILENT" && (string)m.Get("DEVICE_NAME") == "Torritix AIO 920");
+            scanner.WaitFor(m => m.Id == "MSG_SCAN_START_SILENT" && (string)m.Get("DEVICE_NAME") == "Torritix AIO 920" && (string)m.Get("DESTINATION") == "Scan");
             Back(0);
             Click("Main", "Help_with_Current_Screen");
             Assert.Equal("2000", Launched("to_help").Get("topic_id"));
@@ -197,7 +197,7 @@ namespace Almeto.Tests
         [Fact]
         public void OtherActivitiesWriteTheirSessionAndMoveToTheirPanel()
         {
-            Listen("SERVICE_SCAN_SILENT");
+            Collector scanner = Listen("SERVICE_SCAN_SILENT");
             ShowMain();
             object[][] cases =
             {
@@ -221,6 +221,9 @@ namespace Almeto.Tests
                 Back(0);
             }
             Assert.Equal(true, Session("AllowOCR"));
+            // each scan button asks for a scan to its own destination
+            scanner.WaitFor(m => (string)m.Get("DESTINATION") == "MSPP");
+            Assert.Equal(new object[] { "TextEditor", "Scan", "MSPP" }, Array.ConvertAll(scanner.Received, m => m.Get("DESTINATION")));
         }
 
         [Fact]

@@ -369,6 +369,7 @@ namespace Almeto.Gui.FunctionDefBase
         /// <summary> Asks the scanner for a scan of the selected device, then moves on. </summary>
         protected void ScanToScreen(string destinationPanel)
         {
+            WriteDestination(destinationPanel, TransitionMode.Scan);
             if (PostScanSilent(SessionData))
             {
                 ScreenNavigator.Of(Form).GoTo(this, destinationPanel, TransitionMode.Scan, false);

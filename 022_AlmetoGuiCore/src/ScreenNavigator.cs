@@ -60,7 +60,10 @@ namespace Almeto.Gui.FunctionDefBase
                 GuiLogger.Log("No panel {0} to move to", GuiLogger.Level.ERROR, destinationPanel);
                 return;
             }
-            from.WriteDestination(destinationPanel, mode);
+            if (mode != PritaViaMainScreenLogicBase.TransitionMode.Scan)
+            {
+                from.WriteDestination(destinationPanel, mode);
+            }
             if (fromFirst)
             {
                 StepBack(0);
