@@ -143,7 +143,7 @@ namespace Almeto.Tests
         }
 
         [Fact]
-        public void RequestsMissingARequiredFieldAreRefusedAndCountedOut()
+        public void RequestsMissingARequiredFieldOrUnreadableAreRefusedAndCountedOut()
         {
             StartListeners("SERVICE_MCM", "SERVICE_DOWNLOAD_APP_LIST");
             Collector shutdown = Listen("SERVICE_SHUTDOWN");
@@ -151,6 +151,8 @@ namespace Almeto.Tests
             Collector download = Listen("SERVICE_DOWNLOAD_APP_LIST");
             Send("NETWORK_CARD_INSERTED", string.Format(Card, ""));
             Send("SEND_APPLIST", "<Hid_Report><DevMon_Request>SEND_APPLIST</DevMon_Request></Hid_Report>");
+            Send("OPEN_FILE", "<Hid_Report><DevMon_Request>OPEN_FILE");
+            shutdown.WaitFor(m => m.Id == "MSG_SHUTDOWN_DECREMENT_COUNT" && (string)m.Get("SHUTDOWN_ID") == "Almeto.WinIpcListeners.Messages.GuiFileOpenListener");
             shutdown.WaitFor(m => m.Id == "MSG_SHUTDOWN_DECREMENT_COUNT" && (string)m.Get("SHUTDOWN_ID") == "Almeto.WinIpcListeners.NetworkMemoryCardInsertedListener");
             shutdown.WaitFor(m => m.Id == "MSG_SHUTDOWN_DECREMENT_COUNT" && (string)m.Get("SHUTDOWN_ID") == "Almeto.WinIpcListeners.DownloadAppListListener");
             Assert.Empty(mcm.Received);
@@ -183,7 +185,7 @@ namespace Almeto.Tests
             start.Set("UNIQUE_ID", "T2");
             Assert.Equal("ALMETO_SUCCESS", Host.SendWithReply("SERVICE_WINDOWS_MSG_SERVICE", start).Get("RETURN_CODE"));
 
-            // another process's WM_APP+9 cannot reach the window here: dispatch the report as it would
+            // dispatch the report as the window does on another process's WM_APP+9
             Collector download = Listen("SERVICE_DOWNLOAD_APP_LIST");
             IpcDispatcher dispatcher = new IpcDispatcher("DevMon_Request", true);
             object listener = new PersistentDroneInfo("SEND_APPLIST", "Almeto.WinIpcListeners.DownloadAppListListener").Constructor.CreateInstance();
@@ -224,6 +226,36 @@ namespace Almeto.Tests
             target.WaitFor(m => m.Id == "MSG_SCAN_START_SILENT" || m.Id == "MSG_MCM_CARD_STATUS_CHANGE");
             Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), prefix + id + ".lxk")));
             Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void DiscoveryRunStartsTheWindowsMsgServiceWithTheListenersItFound()
+        {
+            ApplicationLayer.Instance.Destroy();
+            Host.PersistentDataStore.Set(PDSRootKey.Config, ApplicationLayer.DronesListKey, Shipped(ApplicationLayer.DronesListKey, "SERVICE_WINDOWS_MSG_SERVICE"));
+            // the store lists no listeners
+            Host.PersistentDataStore.Set(PDSRootKey.Config, ApplicationLayer.IpcListenersListKey, null);
+            long logged = new FileInfo(FrameworkLogger.LogFilePath).Length;
+            ApplicationLayer app = ApplicationLayer.Instance;
+            app.DiscoverListeners = true;
+            app.Initialize(true);
+            try
+            {
+                string log = "";
+                for (DateTime end = DateTime.Now.AddSeconds(20); !log.Contains("Windows-message service start: ") && DateTime.Now < end; System.Threading.Thread.Sleep(100))
+                {
+                    using (StreamReader reader = new StreamReader(new FileStream(FrameworkLogger.LogFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    {
+                        reader.BaseStream.Seek(logged, SeekOrigin.Begin);
+                        log = reader.ReadToEnd();
+                    }
+                }
+                Assert.Contains("Windows-message service start: ALMETO_SUCCESS", log);
+            }
+            finally
+            {
+                app.Destroy();
+            }
         }
 
         [Fact]

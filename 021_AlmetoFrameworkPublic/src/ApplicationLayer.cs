@@ -77,6 +77,11 @@ namespace Almeto.Framework.Public
                 PersistentDataStore pds = framework.PersistentDataStore;
                 ArrayList drones = (IsInstall || DiscoverDrones) ? Discover(false) : pds.Get(PDSRootKey.Config, DronesListKey) as ArrayList;
                 ArrayList listeners = (IsInstall || DiscoverListeners) ? Discover(true) : pds.Get(PDSRootKey.Config, IpcListenersListKey) as ArrayList;
+                if (DiscoverListeners)
+                {
+                    // 008 reads the listener list from the store: it gets what discovery found (the file stays as it is)
+                    pds.Set(PDSRootKey.Config, IpcListenersListKey, listeners);
+                }
                 if (IsInstall)
                 {
                     pds.Set(PDSRootKey.Config, DronesListKey, drones);

@@ -100,13 +100,16 @@ namespace Almeto.WinIpcListeners.Messages
                 msg.UniqueId = ToString();
                 msg.ShutdownId = ToString();
                 logger_.Log("Requesting The GUI to open files by sending GuiFileOpenListener", LogLevel.Info);
-                // The catch below only logs and sends no decrement message.
                 serviceSilentScan_((GenericMessage)msg);                
             }
             catch (Exception err)
             {
                 logger_.Log("Exception caught in GuiFileOpenListener", err);
-
+                //Decrement Shutdown count
+                ShutdownDecrementCountMsg decmsg = new ShutdownDecrementCountMsg(ToString());
+                decmsg.UniqueId = ToString();
+                logger_.Log("Decrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
+                serviceShutdown_((GenericMessage)decmsg);
             }
             logger_.LogExit("Receive");
         }
