@@ -37,14 +37,9 @@ namespace Almeto.Tests
         }
 
         [Fact]
-        public void ImageFileIsScaledToTheAskedSize()
+        public void ImageFileIsScaledToTheAskedSizeIntoAThumbnailOfItsOwn()
         {
-            string photo = Path.Combine(dir_, "photo.png");
-            using (Bitmap bitmap = new Bitmap(300, 200))
-            {
-                Graphics.FromImage(bitmap).Clear(Color.Red);
-                bitmap.Save(photo);
-            }
+            string photo = Photo(dir_, Color.Red);
             GenericMessage rsp = Ask(photo, 50L, "80");
             Assert.Equal("MSG_DOC_THUMBNAIL_THUMBNAIL_RSP", rsp.Id);
             Assert.Equal("ALMETO_SUCCESS", rsp.GetObject("return_code"));
@@ -55,6 +50,23 @@ namespace Almeto.Tests
                 Assert.Equal(new Size(80, 50), thumbnail.Size);
                 Assert.Equal(Color.Red.ToArgb(), thumbnail.GetPixel(40, 25).ToArgb());
             }
+            // a file of the same name in another folder has a thumbnail of its own
+            Ask(Photo(Directory.CreateDirectory(Path.Combine(dir_, "two")).FullName, Color.Blue), 50L, "80");
+            using (Bitmap thumbnail = new Bitmap((string)Ask(photo, 50L, "80").GetObject("image_file_name")))
+            {
+                Assert.Equal(Color.Red.ToArgb(), thumbnail.GetPixel(40, 25).ToArgb());
+            }
+        }
+
+        private static string Photo(string dir, Color color)
+        {
+            string photo = Path.Combine(dir, "photo.png");
+            using (Bitmap bitmap = new Bitmap(300, 200))
+            {
+                Graphics.FromImage(bitmap).Clear(color);
+                bitmap.Save(photo);
+            }
+            return photo;
         }
 
         [Fact]

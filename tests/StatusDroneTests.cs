@@ -1,3 +1,4 @@
+using System.Threading;
 using Almeto.Drones.Common.Messages;
 using Almeto.Drones.Status;
 using Almeto.Framework.Public;
@@ -68,10 +69,15 @@ namespace Almeto.Tests
         }
 
         [Fact]
-        public void NoProgressWithinTheTimeOutGivesATimeoutAlert()
+        public void NoProgressWithinTheTimeOutGivesATimeoutAlertAndEndsTheSession()
         {
             Start("S3", 300);
             Alert("S3", "ALMETO_ERROR_TIMEOUT");
+            // the timed-out session is gone: the same SESSION_ID starts anew at once
+            Thread.Sleep(200);
+            Collector again = Listen("SERVICE_STATUS_ALERTS");
+            Start("S3", 60000);
+            again.WaitFor(m => (string)m.Get("SESSION_ID") == "S3" && (string)m.Get("RETURN_CODE") == "ALMETO_SUCCESS", 1000);
         }
     }
 }

@@ -101,9 +101,9 @@ namespace Almeto.Drones.DocumentThumbnailMarshalling
 				}
 			}
 
-			// For example, "C:\docs\report.pdf" with directory "out" and Png gives
-			// "out\report.png". Inputs sharing a base name map to the same output file.
-			outputFile = Path.GetFileNameWithoutExtension(inpFileName);
+			// For example, "C:\docs\report.pdf" opened as document 3, with directory "out" and Png,
+			// gives "out\report_3.png": the id keeps inputs that share a base name apart.
+			outputFile = Path.GetFileNameWithoutExtension(inpFileName) + "_" + fileId;
 			outputFile = Path.Combine(outputDirectory_, outputFile);
             switch(options_.ImageFormat)
 			{

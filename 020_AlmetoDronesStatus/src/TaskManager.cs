@@ -214,7 +214,8 @@ namespace Almeto.Drones.Status
 		#region IDisposable Members
 
 		/// <summary>
-		/// Waits up to 30 seconds for the watchdog to exit after waking it.
+		/// Waits up to 30 seconds for the watchdog to exit after waking it, unless the watchdog
+		/// itself disposes the task (on a time-out).
 		/// </summary>
 		public void Dispose()
 		{
@@ -222,7 +223,10 @@ namespace Almeto.Drones.Status
 
 			continueProcessingMessage_ = false;
 			threadBlockingEvent_.Set();
-			messageTimeOutMonitorEvent_.WaitOne(30000, false);
+			if(Thread.CurrentThread != monitorThread_)
+			{
+				messageTimeOutMonitorEvent_.WaitOne(30000, false);
+			}
 			
 			logger_.LogExit("Dispose Exit");
 		}
