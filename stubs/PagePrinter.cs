@@ -24,6 +24,8 @@ namespace Almeto.Stubs
 
 		// the media type set for each printer settings object
 		private static ConditionalWeakTable<PrinterSettings, string> mediaTypes_ = new ConditionalWeakTable<PrinterSettings, string>();
+		// the print quality set for each printer settings object
+		private static ConditionalWeakTable<PrinterSettings, PrinterResolution> resolutions_ = new ConditionalWeakTable<PrinterSettings, PrinterResolution>();
 
 		/// <summary>
 		/// What the device's printer offers of the kind: DataStores with NAME (paper sizes add WIDTH
@@ -39,6 +41,24 @@ namespace Almeto.Stubs
 		{
 			mediaTypes_.Remove(settings);
 			mediaTypes_.Add(settings, mediaType);
+		}
+
+		/// <summary> The print quality the pages printed with these settings are composed at. </summary>
+		public static void SetResolution(PrinterSettings settings, PrinterResolution resolution)
+		{
+			resolutions_.Remove(settings);
+			resolutions_.Add(settings, resolution);
+		}
+
+		/// <summary> The print quality set for these settings; null when none was. </summary>
+		public static PrinterResolution Resolution(PrinterSettings settings)
+		{
+			PrinterResolution resolution = null;
+			if (settings != null)
+			{
+				resolutions_.TryGetValue(settings, out resolution);
+			}
+			return resolution;
 		}
 
 		/// <summary> Prints the pages as one job; returns the files written. </summary>

@@ -212,16 +212,25 @@ namespace Almeto.Tests
 		}
 
 		[Fact]
-		public void PrintHandsThePagesToThePrinter()
+		public void PrintHandsThePagesToThePrinterAtTheChosenQuality()
 		{
 			AddFiles(Image("red", Color.Red));
+			OnUi(() => Target<ComboBox>("MSPPPaperSizeComboBox").SelectedIndex = 2);
+			OnUi(() => Target<ComboBox>("MSPPQualityComboBox").SelectedIndex = 2);
 			string printed = Path.Combine(GuiFiles.Folder, PagePrinter.Folder);
 			int before = Directory.Exists(printed) ? Directory.GetFiles(printed, "MSPP-*").Length : 0;
 			Collector alerts = Listen("SERVICE_LAYOUT_MGR_ALERTS");
 			Click("MSPPPanel", "MSPPPrintButton");
 			GenericMessage done = alerts.WaitFor(m => m.Id == "MSG_LAYOUT_MGR_PRINT_ALERT");
 			Assert.Equal("ALMETO_SUCCESS", done.Get("return_code"));
-			Assert.Equal(before + 1, Directory.GetFiles(printed, "MSPP-*").Length);
+			string[] files = Directory.GetFiles(printed, "MSPP-*");
+			Assert.Equal(before + 1, files.Length);
+			Array.Sort(files);
+			using (Bitmap page = new Bitmap(files[files.Length - 1]))
+			{
+				// 4 x 6 in at 600 dpi
+				Assert.Equal(new Size(2400, 3600), page.Size);
+			}
 		}
 
 		[Fact]

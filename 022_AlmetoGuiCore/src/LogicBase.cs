@@ -528,7 +528,7 @@ namespace Almeto.Gui.FunctionDefBase
         {
         }
 
-        /// <summary> Settings for the selected device. </summary>
+        /// <summary> Settings for the selected device, at the selected print quality. </summary>
         protected virtual PrinterSettings PrinterSettings
         {
             get
@@ -542,6 +542,7 @@ namespace Almeto.Gui.FunctionDefBase
                         settings.PrinterName = printer;
                     }
                 }
+                Almeto.Stubs.PagePrinter.SetResolution(settings, SelectedPrintQuality);
                 return settings;
             }
         }

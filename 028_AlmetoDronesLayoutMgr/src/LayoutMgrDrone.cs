@@ -40,7 +40,7 @@ namespace Almeto.Drones.LayoutMgr
 
 		/// <summary> Resolution of the page pictures for the preview, in dots per inch. </summary>
 		public const int ThumbnailDpi = 72;
-		/// <summary> Resolution of the pages handed to the printer, in dots per inch. </summary>
+		/// <summary> Resolution of the pages handed to the printer when no print quality was set, in dots per inch. </summary>
 		public const int PrintDpi = 150;
 
 		private const string success_ = "ALMETO_SUCCESS";
@@ -174,11 +174,14 @@ namespace Almeto.Drones.LayoutMgr
 			else
 			{
 				Bitmap[] pages = new Bitmap[layout.PageCount];
+				PrinterResolution quality = PagePrinter.Resolution(msg.Get(Key.PrinterSettings) as PrinterSettings);
+				int dpi = quality == null ? PrintDpi : quality.X;
+				logger_.Log("Printing {0} at {1} dpi", LogLevel.INFO, msg.Get(Key.UniqueId), dpi);
 				try
 				{
 					for (int page = 0; page < pages.Length; page++)
 					{
-						pages[page] = layout.Compose(page, PrintDpi);
+						pages[page] = layout.Compose(page, dpi);
 					}
 					PagePrinter.Print(msg.Get(Key.PrinterSettings) as PrinterSettings, (string)msg.Get(Key.UniqueId), pages);
 					alert.Set(Key.NumPages, (long)pages.Length);
