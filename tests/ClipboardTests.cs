@@ -170,11 +170,31 @@ namespace Almeto.Tests
             Collector fileInfo = Listen("SERVICE_FILE_INFO");
             Paste("P3");
             fileInfo.WaitFor(m => m.Id == "MSG_FILE_MODIFY" && (string)m.Get("UNIQUE_ID") == "P3");
+            Cancel("P3");
+            Status("MSG_STATUS_END", "P3");
+            Assert.Equal("ALMETO_USER_CANCEL", alerts_.WaitFor(m => m.Id == "MSG_CLIPBOARD_PASTE_ALERT" && (string)m.Get("UNIQUE_ID") == "P3").Get("RETURN_CODE"));
+            fileInfo.WaitFor(m => m.Id == "MSG_CANCEL" && (string)m.Get("MSG_ID") == "MSG_FILE_MODIFY" && (string)m.Get("UNIQUE_ID") == "P3");
+        }
+
+        [Fact]
+        public void ACancelAfterAPasteLeavesTheNextPasteWaiting()
+        {
+            AddFiles("COPY_TO", "C4", In("a.txt"));
+            Paste("P4");
+            Status("MSG_STATUS_END", "P4");
+            Cancel("P4");
+            File.Delete(Path.Combine(target_, "a.txt"));
+            Paste("P5");
+            GenericMessage done = alerts_.WaitFor(m => (string)m.Get("UNIQUE_ID") == "P5" && (int)m.Get("PROGRESS_PERCENTAGE") == 100);
+            Assert.Equal("ALMETO_SUCCESS", done.Get("RETURN_CODE"));
+        }
+
+        private void Cancel(string uniqueId)
+        {
             GenericMessage cancel = new GenericMessage("MSG_CANCEL");
             cancel.Set("MSG_ID", "MSG_CLIPBOARD_PASTE");
-            cancel.Set("UNIQUE_ID", "P3");
+            cancel.Set("UNIQUE_ID", uniqueId);
             Host.Send("SERVICE_CLIPBOARD", cancel);
-            Status("MSG_STATUS_END", "P3");
         }
     }
 

@@ -234,7 +234,10 @@ namespace Almeto.Drones.Clipboard
                     clipboardQueryInfoRsp.ReturnCode = "ALMETO_SUCCESS";
 
                     ClipboardWrapper clipboardWrapper = new ClipboardWrapper();
-                    clipboardQueryInfoRsp.ContentType = clipboardWrapper.QueryClipboard(clipboardContext_, request.FileTypesFilter);
+                    lock (ClipboardWatcher.ClipboardLock)
+                    {
+                        clipboardQueryInfoRsp.ContentType = clipboardWrapper.QueryClipboard(clipboardContext_, request.FileTypesFilter);
+                    }
                     logger_.Log("Clipboard filter being sent is {0}", LogLevel.INFORM, request.FileTypesFilter);
                     logger_.Log("Clipboard Content on the clipboard is  {0}", LogLevel.INFORM, clipboardQueryInfoRsp.ContentType);
 
@@ -350,10 +353,10 @@ namespace Almeto.Drones.Clipboard
                 string msgIdToCancel = cancelMsg.MsgIdToCancel;
                 string uniqueIdToCancel = cancelMsg.UniqueIdToCancel;
 
-                // Context work is stopped before the work controller cancels the matching
-                // in-progress message.
-                clipboardContext_.Cancel();
+                // The work controller cancels the matching in-progress message before the context's
+                // wait is released, so the released paste sees the cancel.
                 WorkController.Instance.DoCancel(uniqueIdToCancel, msgIdToCancel);
+                clipboardContext_.Cancel();
             }
             catch (Exception ex)
             {

@@ -40,7 +40,11 @@ namespace Almeto.Drones.Clipboard
 		public virtual string Paste(ClipboardContext context, string userOptions, string targetDir, string uniqueId, string fileTypesFilter)
 		{
 			logger_.LogEnter("Paste", "userOptions = {0},targetDir = {1},uniqueId = {2}", userOptions, targetDir, uniqueId);
-			string clipContent = context.ClipboardWorker.QueryClipboard(context, "");
+			string clipContent;
+			lock (ClipboardWatcher.ClipboardLock)
+			{
+				clipContent = context.ClipboardWorker.QueryClipboard(context, "");
+			}
 			string newName = "";
 			string returnCode = "ALMETO_FAIL";
 			// Only the exact content types "FILES" and "IMAGE" are handled; anything else,

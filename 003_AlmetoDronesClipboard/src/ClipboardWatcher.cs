@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -20,6 +21,13 @@ namespace Almeto.Drones.Clipboard
 		private static object lockInstance_ = new object();
 
 		private const int pollInterval_ = 50;
+
+		/// <summary>
+		/// Held by the observers told of a change and by the drone while they read the clipboard: Mono's
+		/// clipboard waits for one reply at a time. Under X11 it is the toolkit's Xlib lock, so that no
+		/// message loop of the program takes the replies meanwhile.
+		/// </summary>
+		internal static object ClipboardLock = new object();
 
 		private Logger logger_;
 		private Thread thread_;
@@ -47,6 +55,7 @@ namespace Almeto.Drones.Clipboard
 				// Mono's toolkit runs message loops only on the thread it started on: start it here,
 				// on the thread that makes the drone (the program's UI thread), not on the watcher's.
 				System.Drawing.Point pointer = Control.MousePosition;
+				ClipboardLock = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("XlibLock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			}
 			thread_ = new Thread(new ThreadStart(Run));
 			thread_.Name = "ClipboardWatcher";
@@ -68,6 +77,15 @@ namespace Almeto.Drones.Clipboard
 					}
 					return instance_;
 				}
+			}
+		}
+
+		/// <summary> The clipboard's data object, read under ClipboardLock. </summary>
+		public static IDataObject GetDataObject()
+		{
+			lock (ClipboardLock)
+			{
+				return System.Windows.Forms.Clipboard.GetDataObject();
 			}
 		}
 
@@ -235,7 +253,10 @@ namespace Almeto.Drones.Clipboard
 			{
 				try
 				{
-					callback();
+					lock (ClipboardLock)
+					{
+						callback();
+					}
 				}
 				catch (Exception ex)
 				{

@@ -403,7 +403,7 @@ namespace Almeto.Drones.Clipboard
 			string opName = string.Empty;
 			newFileName = string.Empty;
 
-			IDataObject data = System.Windows.Forms.Clipboard.GetDataObject();
+			IDataObject data = ClipboardWatcher.GetDataObject();
 
 			if (data == null)
 			{
@@ -578,6 +578,8 @@ namespace Almeto.Drones.Clipboard
 			string opType = "COPY";
 			currentOpRetCode_ = "ALMETO_FAIL";
 			currentOpUniqueId_ = uniqueId;
+			// A cancel or a last alert that came after the previous paste ended must not end this one's wait.
+			finalAlertBlock_.Reset();
 
 			// certain file explorer operations call this paste method with 
 			// an empty destDir ;-)....So just take wild stab to keep the operation going
@@ -586,7 +588,7 @@ namespace Almeto.Drones.Clipboard
 				destDir = Path.GetTempPath();
 			}
 
-			IDataObject data = System.Windows.Forms.Clipboard.GetDataObject();
+			IDataObject data = ClipboardWatcher.GetDataObject();
 			if (data == null)
 			{
 				logger_.Log("Dataobject on a .net clipboard query returned null.", LogLevel.TRACE);
@@ -598,7 +600,7 @@ namespace Almeto.Drones.Clipboard
 
 			// This rereads the clipboard instead of using data. The clipboard could change between
 			// the two reads.
-			if (System.Windows.Forms.Clipboard.GetDataObject().GetDataPresent(PreferredDropEffect))
+			if (ClipboardWatcher.GetDataObject().GetDataPresent(PreferredDropEffect))
 			{
 				logger_.Log("Found PreferredDropEffect param on the clipboard data object.", LogLevel.FINEST);
 
@@ -787,6 +789,8 @@ namespace Almeto.Drones.Clipboard
 
 			logger_.Log("Sending StatusEnd msg", LogLevel.FINEST);
 			context.SendStatusEndMsg.Invoke(uniqueId);
+			// A wait ended by Cancel throws here, so Paste reports the cancel and cancels the file modify.
+			WorkController.Instance.ThrowIfSignalled();
 
 			if (opType.Equals("MOVE") && currentOpRetCode_.Equals("ALMETO_SUCCESS"))
 			{
@@ -920,8 +924,8 @@ namespace Almeto.Drones.Clipboard
 		}
 		public void Cancel()
 		{
-			// This releases PasteFiles from its wait, but it does not stop the operation already
-			// requested.
+			// This releases PasteFiles from its wait; the cancel the work controller has marked then
+			// ends the paste there, and Paste cancels the operation already requested.
 			finalAlertBlock_.Set();
 		}
 
