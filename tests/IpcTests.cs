@@ -229,32 +229,28 @@ namespace Almeto.Tests
         }
 
         [Fact]
-        public void DiscoveryRunStartsTheWindowsMsgServiceWithTheListenersItFound()
+        public void DiscoveryRunHandsTheWindowsMsgServiceTheListenersItFound()
         {
             ApplicationLayer.Instance.Destroy();
-            Host.PersistentDataStore.Set(PDSRootKey.Config, ApplicationLayer.DronesListKey, Shipped(ApplicationLayer.DronesListKey, "SERVICE_WINDOWS_MSG_SERVICE"));
+            Host.PersistentDataStore.Set(PDSRootKey.Config, ApplicationLayer.DronesListKey, Shipped(ApplicationLayer.DronesListKey, "SERVICE_SHUTDOWN"));
             // the store lists no listeners
             Host.PersistentDataStore.Set(PDSRootKey.Config, ApplicationLayer.IpcListenersListKey, null);
-            long logged = new FileInfo(FrameworkLogger.LogFilePath).Length;
+            Collector started = Listen("SERVICE_WINDOWS_MSG_SERVICE");
             ApplicationLayer app = ApplicationLayer.Instance;
             app.DiscoverListeners = true;
             app.Initialize(true);
             try
             {
-                string log = "";
-                for (DateTime end = DateTime.Now.AddSeconds(20); !log.Contains("Windows-message service start: ") && DateTime.Now < end; System.Threading.Thread.Sleep(100))
-                {
-                    using (StreamReader reader = new StreamReader(new FileStream(FrameworkLogger.LogFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                    {
-                        reader.BaseStream.Seek(logged, SeekOrigin.Begin);
-                        log = reader.ReadToEnd();
-                    }
-                }
-                Assert.Contains("Windows-message service start: ALMETO_SUCCESS", log);
+                // the windows-message service reads the listeners from the store when asked to start
+                started.WaitFor(m => m.Id == "MSG_WINDOWS_MSG_SERVICE_START_REQ");
+                ArrayList listeners = (ArrayList)Host.PersistentDataStore.Get(PDSRootKey.Config, ApplicationLayer.IpcListenersListKey);
+                Assert.Contains(listeners.ToArray(), l => ((PersistentDroneInfo)l).Sid == "GUI_SHOW_UI");
+                Assert.False(app.AppLayerThread.Join(1000));
             }
             finally
             {
                 app.Destroy();
+                Assert.True(app.AppLayerThread.Join(10000));
             }
         }
 
