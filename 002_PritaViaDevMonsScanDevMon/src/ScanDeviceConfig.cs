@@ -55,8 +55,8 @@ namespace PritaVia.DevMons.ScanDevMon
 			//load config
 			XMLConfigReader reader = new XMLConfigReader();
 
-			// If the reader returns null, dataStore_ becomes null and every later GetConfig call
-			// throws.
+			// If the reader returns null, dataStore_ is reset to an empty table so later GetConfig
+			// calls return null.
 			this.dataStore_ = reader.ReadConfig(sXmlConfigFileName_);
 			if (this.dataStore_ != null)
 			{
@@ -68,6 +68,7 @@ namespace PritaVia.DevMons.ScanDevMon
 			else
 			{
 				MonitorLogger.Log("ScanDeviceConfig.LoadConfig() - Failed To load Config File.",MonitorLogger.Level.ALWAYS);
+				this.dataStore_ = new Hashtable();
 			}
 	
 			return bOk;
