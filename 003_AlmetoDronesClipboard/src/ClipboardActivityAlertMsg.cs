@@ -34,7 +34,7 @@ namespace Almeto.Drones.Clipboard
         {
             get
             {
-                return msg_.Get(Key.Id) as string;
+                return msg_.Id;
             }
         }
 
