@@ -51,9 +51,8 @@ namespace Almeto.Drones.Clipboard
 
 		public string Id
 		{
-			// Reads a field keyed by the message id rather than the id itself, so this is normally
-			// null.
-			get{ return msg_.Get("MSG_CLIPBOARD_ADD_FILES_RSP") as string; }
+			// Returns the id of the wrapped message.
+			get{ return msg_.Id; }
 		}
 
 		public string UniqueId
