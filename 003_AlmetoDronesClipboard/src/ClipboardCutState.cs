@@ -109,9 +109,8 @@ namespace Almeto.Drones.Clipboard
 
 				logger_.LogExit("Cut");
 
-				// Always reports success; the code from Modify is only logged, and the state stays
-				// cut.
-				return "ALMETO_SUCCESS";
+				// Reports the code from Modify; the state stays cut.
+				return retCode;
 			}
 		}
 
