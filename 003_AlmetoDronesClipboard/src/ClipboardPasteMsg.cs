@@ -46,8 +46,8 @@ namespace Almeto.Drones.Clipboard
 		#region Public Properties
 		public string Id
 		{
-			// Reads a field keyed by the message id rather than the id itself.
-			get{ return msg_.Get("MSG_CLIPBOARD_PASTE") as string; }
+			// Returns the id of the wrapped message.
+			get{ return msg_.Id; }
 		}
 
 		public string UniqueId
