@@ -119,6 +119,8 @@ namespace Almeto.Tests
             Paste("P2");
             Status("MSG_STATUS_END", "P2");
             Assert.Equal("CUT_TO", alerts_.WaitFor(m => m.Id == "MSG_CLIPBOARD_PASTE_ALERT").Get("OPERATION"));
+            // with no staged copies no delete phase follows, so the move itself reaches 100 %
+            Assert.Equal("ALMETO_SUCCESS", alerts_.WaitFor(m => m.Id == "MSG_CLIPBOARD_PASTE_ALERT" && (int)m.Get("PROGRESS_PERCENTAGE") == 100).Get("RETURN_CODE"));
             Assert.True(File.Exists(Path.Combine(target_, "a.txt")) && File.Exists(Path.Combine(target_, "b.jpg")));
             Assert.False(File.Exists(In("a.txt")) || File.Exists(In("b.jpg")));
             // a cut pastes once: the clipboard is emptied after the move

@@ -855,11 +855,11 @@ namespace Almeto.Drones.Clipboard
 					srcFileName = (string)mapper_[srcFileName];
 				}
 
-				if (currentOpName_ == "CUT_TO" && alertMsg.RetCode == "ALMETO_SUCCESS")
+				if (currentOpName_ == "CUT_TO" && alertMsg.RetCode == "ALMETO_SUCCESS" && mapper_ != null && mapper_.Map.Count > 0)
 				{
-					// A cut is reported in two stages. The transfer phase is scaled into 0 to 75
-					// percent, and the later DELETE phase fills 75 to 100. For example, a 40
-					// percent transfer alert is relayed as 30.
+					// A cut with staged copies is reported in two stages. The transfer phase is
+					// scaled into 0 to 75 percent, and the later DELETE phase fills 75 to 100. For
+					// example, a 40 percent transfer alert is relayed as 30.
 					percentage = Convert.ToInt32(alertMsg.ProgressPercentage * .75);
 					logger_.Log("Cut Operation on a modified file {0}, progress percentage adjusted : {1}",LogLevel.FINEST, srcFileName, percentage);
 				}
