@@ -131,10 +131,9 @@ namespace Almeto.Drones.Clipboard
         {
             get
             {
-                // The default 60000 is an int, so the cast to long throws if the key is ever
-                // missing; CreateMsg always stores it, so built messages do not hit this, but
-                // received ones can.
-                return (long) msg_.Get(Key.Timeout, 60000);
+                // The default 60000 is a long, so the cast to long holds if the key is
+                // missing, as it can be in received messages.
+                return (long) msg_.Get(Key.Timeout, 60000L);
             }
             set
             {
@@ -147,9 +146,9 @@ namespace Almeto.Drones.Clipboard
         {
             get
             {
-                // Same unboxing risk as Timeout: the default 0 is an int and cannot be cast
+                // As with Timeout, the default 0 is a long so it can be cast
                 // straight to long.
-                return (long) msg_.Get(Key.NumberOfSubLevels, 0);
+                return (long) msg_.Get(Key.NumberOfSubLevels, 0L);
             }
             set
             {
