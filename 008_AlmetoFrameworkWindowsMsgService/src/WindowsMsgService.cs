@@ -58,15 +58,15 @@ namespace Almeto.Framework.WindowsMsgService
                     {
                         if (instance_ == null)
                         {
-                            // The instance is published before injection and Initialize run, so
-                            // another thread that passes the unlocked check can get a half-built
-                            // service.
-                            instance_ = new WindowsMsgService();
+                            // The instance is published only after injection and Initialize run,
+                            // so no thread that passes the unlocked check gets a half-built service.
+                            WindowsMsgService created = new WindowsMsgService();
                             // Apply injections to this object 
-                            Injector.Invoke(instance_);
+                            Injector.Invoke(created);
                             // Initialize must follow Injector.Invoke because it reads settings
                             // through pds_, which is only DevNull until the store is injected.
-                            instance_.Initialize(); 
+                            created.Initialize(); 
+                            instance_ = created;
                         }
                     } 
                 }
@@ -692,7 +692,7 @@ namespace Almeto.Framework.WindowsMsgService
         /// </summary>
         private string                              hidReportFileExtention_;
 
-        private static WindowsMsgService instance_;
+        private static volatile WindowsMsgService instance_;
       
 	}
 }
