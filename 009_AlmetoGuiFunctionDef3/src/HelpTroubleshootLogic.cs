@@ -105,7 +105,7 @@ namespace Almeto.Gui.FunctionDef3
             if (GuiLogger.IsLoggingOn)
             {
                 GuiLogger.Log("HelpTroubleshootLogic.RegisterEvents", GuiLogger.Level.Enter);
-                GuiLogger.Log("containerControl: {5}", GuiLogger.Level.Low, containerControl);
+                GuiLogger.Log("containerControl: {0}", GuiLogger.Level.Low, containerControl);
             }
             // Stays false when containerControl is null, so a null container reports failure
             // without registering anything.
