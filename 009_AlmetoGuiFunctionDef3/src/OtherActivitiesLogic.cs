@@ -64,7 +64,7 @@ namespace Almeto.Gui.FunctionDef3
             if (GuiLogger.IsLoggingOn)
             {
                 GuiLogger.Log("OtherActivitiesLogic.RegisterEvents", GuiLogger.Level.DBG);
-                GuiLogger.Log("containerControl: {7}", GuiLogger.Level.INFO, containerControl);
+                GuiLogger.Log("containerControl: {0}", GuiLogger.Level.INFO, containerControl);
             }
 
             bool retVal = false;
