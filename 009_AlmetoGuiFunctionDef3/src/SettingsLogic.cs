@@ -233,11 +233,11 @@ namespace Almeto.Gui.FunctionDef3
 			    /// <description>Call: GuiLogger.Log("SettingsLogic.RegisterEvents", GuiLogger.Level.DEBUG)</description>
 			    /// </item>
 			    /// <item>
-			    /// <description>Call: GuiLogger.Log("containerControl: {7}", GuiLogger.Level.INFO, containerControl)</description>
+			    /// <description>Call: GuiLogger.Log("containerControl: {0}", GuiLogger.Level.INFO, containerControl)</description>
 			    /// </item>
 			    /// </list>
                 GuiLogger.Log("SettingsLogic.RegisterEvents", GuiLogger.Level.DEBUG);
-                GuiLogger.Log("containerControl: {7}", GuiLogger.Level.INFO, containerControl);
+                GuiLogger.Log("containerControl: {0}", GuiLogger.Level.INFO, containerControl);
             }
 
             // This starts as false so that a null containerControl skips base registration.
