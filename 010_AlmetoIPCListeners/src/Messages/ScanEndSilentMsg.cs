@@ -79,10 +79,15 @@ namespace Almeto.IPCListeners.Messages
       /// </summary>
       public ArrayList NameList
       {
-         // When the field is absent the getter returns the instance's own shared empty list, so
-         // anything added to it sticks with this wrapper and is returned by later reads, yet it is
-         // never stored in the message.
-         get { return (ArrayList)this.msg_.Get(Key.NameList, emptyNameList_); }
+         // When the field is absent the getter stores the instance's own empty list in the message
+         // and returns it, so anything added to it is returned by later reads and carried by the
+         // message.
+         get
+         {
+            ArrayList list = (ArrayList)this.msg_.Get(Key.NameList, emptyNameList_);
+            this.msg_.Set(Key.NameList, list);
+            return list;
+         }
          set { this.msg_.Set(Key.NameList, value); }
       }
    }
