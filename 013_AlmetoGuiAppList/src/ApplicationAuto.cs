@@ -514,8 +514,8 @@ namespace Almeto.Gui.AppList
         {
             if (GuiLogger.IsLoggingOn) GuiLogger.Log("ApplicationAuto.StartTimers", GuiLogger.Level.Tier3);
             
-            // Each start builds new timers without stopping older ones. The previous pair keeps
-            // ticking, but the fields lose their references to it.
+            // Each start stops and disposes the previous pair before building new timers.
+            StopTimers();
             waitCursorTimer = new Timer();
             // Waiting 2 s before showing the wait cursor keeps it from flickering on fast
             // searches.
