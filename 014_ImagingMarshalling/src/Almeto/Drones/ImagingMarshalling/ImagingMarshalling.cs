@@ -115,12 +115,15 @@ namespace Almeto.Drones.ImagingMarshalling
     class StringAdapter : IDisposable
     {
         private IntPtr strPtr_;
+        private IntPtr uniPtr_;
 
         public StringAdapter(String str)
         {
             // Copies the text into unmanaged memory as null-terminated bytes in the system ANSI
-            // code page. A null string gives IntPtr.Zero, and freeing IntPtr.Zero does nothing.
+            // code page, and again as UTF-16 for the char* conversion. A null string gives
+            // IntPtr.Zero, and freeing IntPtr.Zero does nothing.
             strPtr_ = Marshal.StringToHGlobalAnsi(str);
+            uniPtr_ = Marshal.StringToHGlobalUni(str);
             
         }
 
@@ -135,11 +138,11 @@ namespace Almeto.Drones.ImagingMarshalling
         /// </summary>
         public static unsafe implicit operator char*(StringAdapter sa)
         {
-            return ((char*) sa.strPtr_.ToPointer());
+            return ((char*) sa.uniPtr_.ToPointer());
         }
         
         /// <summary>
-        /// Same buffer as the char* conversion, so the same lifetime applies.
+        /// Also a buffer this adapter owns, so the same lifetime as the char* conversion applies.
         /// </summary>
         public static unsafe implicit operator sbyte*(StringAdapter sa)
         {
@@ -154,6 +157,7 @@ namespace Almeto.Drones.ImagingMarshalling
             if (disposing)
             {
                 Marshal.FreeHGlobal(strPtr_);
+                Marshal.FreeHGlobal(uniPtr_);
             }
         }
         public void Dispose()
