@@ -56,6 +56,11 @@ namespace Almeto.Tests
             {
                 Assert.Equal(Color.Red.ToArgb(), thumbnail.GetPixel(40, 25).ToArgb());
             }
+            // the same document asked at another size is drawn again at that size
+            using (Bitmap thumbnail = new Bitmap((string)Ask(photo, 20L, "30").GetObject("image_file_name")))
+            {
+                Assert.Equal(new Size(30, 20), thumbnail.Size);
+            }
         }
 
         private static string Photo(string dir, Color color)

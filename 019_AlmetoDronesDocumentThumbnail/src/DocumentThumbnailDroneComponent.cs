@@ -60,8 +60,8 @@ namespace Almeto.Drones.DocumentThumbnail
          log_.LogEnter("DocumentThumbnailDroneComponent Constructor Enter");
 
          fileUtilImpl_ = fileUtilImpl;
-         // The cache maps a document path to the image path made for it, and lasts for the life of
-         // the component.
+         // The cache maps a document path to the image path made for it, and the path plus "\0size"
+         // to the size it was made at; it lasts for the life of the component.
          imageCache_ = new DataStore();
 
          log_.LogExit("DocumentThumbnailDroneComponent Constructor Exit");
@@ -170,7 +170,8 @@ namespace Almeto.Drones.DocumentThumbnail
             rc = DocThumbnailResponseEnum.ALMETO_FILE_NOT_FOUND;
          }
          // Check in Image cache and return the previously generated image file
-         else if (IsImageFileAvailableInCache(request.FileName))
+         else if (IsImageFileAvailableInCache(request.FileName) &&
+                  (imageCache_.Get(request.FileName + "\0size") as String) == request.Height + "x" + request.Width)
          {
             reply.ImageFileName = imageCache_.Get(request.FileName) as String;
             rc = DocThumbnailResponseEnum.ALMETO_SUCCESS;
@@ -185,6 +186,7 @@ namespace Almeto.Drones.DocumentThumbnail
             {
                reply.ImageFileName = imageFileName;
                imageCache_.Set(request.FileName, imageFileName);
+               imageCache_.Set(request.FileName + "\0size", request.Height + "x" + request.Width);
                rc = DocThumbnailResponseEnum.ALMETO_SUCCESS;
             }
          }
