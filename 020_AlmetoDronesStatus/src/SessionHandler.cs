@@ -36,6 +36,7 @@ namespace Almeto.Drones.Status
 		private Thread monitorThread_;
 		private ISessionListener alertSender_;
 		private ITaskManager currentTask_;
+		private readonly object syncRoot_ = new object();
 		private IInstanceFactory instanceFactory_;
 		private string uniqueId_;
 		private string fromMsgId_;
@@ -215,8 +216,8 @@ namespace Almeto.Drones.Status
 			msg.ProgressPercentage = progressPersentage;
 			msg.UniqueId=uniqueId_;
 			msg.FromMsgId=fromMsgId_;
-			// Locks on the current task, so a null current task makes this throw.
-			lock(currentTask_)
+			// Locks on a fixed object shared by every thread that touches the stack or current task.
+			lock(syncRoot_)
 			{
 				switch(alertCode)
 				{
@@ -350,9 +351,12 @@ namespace Almeto.Drones.Status
 							iTask.ProgressEndValue = currentProgress_;
 						}
 					}
-					currentTask_.CurrentSublevelCount += 1;
-					sessinStack_.Push(iTask);
-					currentTask_ = iTask;
+					lock(syncRoot_)
+					{
+						currentTask_.CurrentSublevelCount += 1;
+						sessinStack_.Push(iTask);
+						currentTask_ = iTask;
+					}
 				}
 				else
 				{
