@@ -24,6 +24,10 @@ namespace Almeto.Drones.Status
 		/// proceeds anyway.
 		/// </summary>
 		ManualResetEvent messageProcessingEvent_ = new ManualResetEvent(false);
+		/// <summary>
+		/// Serialises message handling and session table changes.
+		/// </summary>
+		private readonly object processingLock_ = new object();
 		private GenericMessage.Handler alertSender_;
 		private IInstanceFactory instanceFactory_;
 		private IFrameworkLogger logger_;
@@ -95,23 +99,26 @@ namespace Almeto.Drones.Status
 		public void RemoveAllSession()
 		{
 			logger_.LogEnter("RemoveAllSession Enter");
-			messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
-			messageProcessingEvent_.Reset();
-			lock(sessionList_)
+			lock(processingLock_)
 			{
-				IDictionaryEnumerator enumerator = sessionList_.GetEnumerator();
-				while(enumerator.MoveNext())
+				messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
+				messageProcessingEvent_.Reset();
+				lock(sessionList_)
 				{
-					logger_.Log("Disposing session:: session_id = " + enumerator.Key, LogLevel.MEDIUM);
-					IDisposable disposable = enumerator.Value as IDisposable;
-					if(null != disposable)
+					IDictionaryEnumerator enumerator = sessionList_.GetEnumerator();
+					while(enumerator.MoveNext())
 					{
-						disposable.Dispose();
+						logger_.Log("Disposing session:: session_id = " + enumerator.Key, LogLevel.MEDIUM);
+						IDisposable disposable = enumerator.Value as IDisposable;
+						if(null != disposable)
+						{
+							disposable.Dispose();
+						}
 					}
+					sessionList_.Clear();
 				}
-				sessionList_.Clear();
+				messageProcessingEvent_.Set();
 			}
-			messageProcessingEvent_.Set();
 			logger_.LogExit("RemoveAllSession Exit");
 		}
 		#region ISessionManager Members
@@ -119,110 +126,113 @@ namespace Almeto.Drones.Status
 		public void ProcessMessage(GenericMessage msg)
 		{
 			logger_.LogEnter("ProcessMessage Enter");
-			if(msg.Id == "MSG_STATUS_START")
+			lock(processingLock_)
 			{
-				messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
-				messageProcessingEvent_.Reset();
-
-				StatusStartMsg statusStartmsg = new StatusStartMsg(msg);
-				logger_.Log("Handling Status Start Message. From Service = " + statusStartmsg.FromService
-					+ ", From Message = " + statusStartmsg.FromMsgId, LogLevel.MEDIUM);
-				ISessionHandler sessionHandler = sessionList_[statusStartmsg.SessionId] as ISessionHandler;
-
-				if(null == sessionHandler)
+				if(msg.Id == "MSG_STATUS_START")
 				{
-					logger_.Log("Handling new session:: session_id = " + statusStartmsg.SessionId, LogLevel.MEDIUM);
-					// A failed Add, such as a duplicate key, disposes the new session and keeps
-					// the old entry.
-					sessionHandler = instanceFactory_.GetSession(msg, statusStartmsg.SessionId, this, instanceFactory_);
-					
-					try
+					messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
+					messageProcessingEvent_.Reset();
+
+					StatusStartMsg statusStartmsg = new StatusStartMsg(msg);
+					logger_.Log("Handling Status Start Message. From Service = " + statusStartmsg.FromService
+						+ ", From Message = " + statusStartmsg.FromMsgId, LogLevel.MEDIUM);
+					ISessionHandler sessionHandler = sessionList_[statusStartmsg.SessionId] as ISessionHandler;
+
+					if(null == sessionHandler)
 					{
-						sessionList_.Add(statusStartmsg.SessionId, sessionHandler);
-					}
-					catch(Exception ex)
-					{						
-						logger_.Log("ProcessMessage> Handling Status Start Message> sessionList_.Add() caught an exception : Exception: " + ex.Message, LogLevel.CRITICAL);
+						logger_.Log("Handling new session:: session_id = " + statusStartmsg.SessionId, LogLevel.MEDIUM);
+						// A failed Add, such as a duplicate key, disposes the new session and keeps
+						// the old entry.
+						sessionHandler = instanceFactory_.GetSession(msg, statusStartmsg.SessionId, this, instanceFactory_);
+					
+						try
+						{
+							sessionList_.Add(statusStartmsg.SessionId, sessionHandler);
+						}
+						catch(Exception ex)
+						{						
+							logger_.Log("ProcessMessage> Handling Status Start Message> sessionList_.Add() caught an exception : Exception: " + ex.Message, LogLevel.CRITICAL);
                         
-						//Dispose
-						sessionHandler.Dispose();
+							//Dispose
+							sessionHandler.Dispose();
                         
+						}
 					}
+					else
+					{
+						logger_.Log("Handling existing session:: session_id = " + statusStartmsg.SessionId, LogLevel.MEDIUM);
+						// A start for a known session opens a nested subtask.
+						sessionHandler.ProcessMessage(msg);
+					}
+
+					messageProcessingEvent_.Set();
+				}
+				else if(msg.Id == "MSG_STATUS_END")
+				{
+					messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
+					messageProcessingEvent_.Reset();
+
+					StatusEndMsg statusEndmsg = new StatusEndMsg(msg);
+					logger_.Log("Handling Status End Message. From Service = " + statusEndmsg.FromService, LogLevel.MEDIUM);
+					ISessionHandler sessionHandler = sessionList_[statusEndmsg.SessionId] as ISessionHandler;
+					if(null == sessionHandler)
+					{
+						logger_.Log("Unexpected end message! Session does not exist. session_id = " + statusEndmsg.SessionId, LogLevel.HIGH);
+					}
+					else
+					{
+						logger_.Log("Handling existing session:: session_id = " + statusEndmsg.SessionId, LogLevel.MEDIUM);
+						sessionHandler.ProcessMessage(msg);
+					}
+
+					messageProcessingEvent_.Set();
+				}
+				else if(msg.Id == "MSG_STATUS_PROGRESS")
+				{
+					messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
+					messageProcessingEvent_.Reset();
+
+					StatusProgressMsg statusProgressMsg = new StatusProgressMsg(msg);
+					logger_.Log("Handling Status Progress Message. From Service = " + statusProgressMsg.FromService, LogLevel.MEDIUM);
+					ISessionHandler sessionHandler = sessionList_[statusProgressMsg.SessionId] as ISessionHandler;
+					if(null == sessionHandler)
+					{
+						logger_.Log("Unexpected Progress Message! Session does not exist. session_id = " + statusProgressMsg.SessionId, LogLevel.HIGH);
+					}
+					else
+					{
+						logger_.Log("Handling existing session:: session_id = " + statusProgressMsg.SessionId, LogLevel.MEDIUM);
+						sessionHandler.ProcessMessage(msg);
+					}
+
+					messageProcessingEvent_.Set();
+				}
+				else if(msg.Id == "MSG_CANCEL")
+				{
+					logger_.Log("Handling Cancel Message. Message ID = " + msg.Id, LogLevel.MEDIUM);
+					messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
+					messageProcessingEvent_.Reset();
+
+					CancelMsg cancelMsg = new CancelMsg(msg);
+					ISessionHandler sessionHandler = sessionList_[cancelMsg.UniqueIdToCancel] as ISessionHandler;
+					if(null == sessionHandler)
+					{
+						logger_.Log("Unexpected Cancel Message! Session does not exist. UniqueIdToCancel = " + cancelMsg.UniqueIdToCancel, LogLevel.HIGH);
+					}
+					else
+					{
+						logger_.Log("Cancelling existing session:: UniqueIdToCancel = " + cancelMsg.UniqueIdToCancel, LogLevel.MEDIUM);
+						// Calls the cancel alert directly, which sends the alert and removes the
+						// session.
+						sessionHandler.NotifyAlert(sessionHandler.CurrentProgress, AlertCode.ALMETO_USER_CANCEL);
+					}
+
+					messageProcessingEvent_.Set();
 				}
 				else
 				{
-					logger_.Log("Handling existing session:: session_id = " + statusStartmsg.SessionId, LogLevel.MEDIUM);
-					// A start for a known session opens a nested subtask.
-					sessionHandler.ProcessMessage(msg);
+					logger_.Log("Unsupported Message:: Message ID: " + msg.Id, LogLevel.HIGH);
 				}
-
-				messageProcessingEvent_.Set();
-			}
-			else if(msg.Id == "MSG_STATUS_END")
-			{
-				messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
-				messageProcessingEvent_.Reset();
-
-				StatusEndMsg statusEndmsg = new StatusEndMsg(msg);
-				logger_.Log("Handling Status End Message. From Service = " + statusEndmsg.FromService, LogLevel.MEDIUM);
-				ISessionHandler sessionHandler = sessionList_[statusEndmsg.SessionId] as ISessionHandler;
-				if(null == sessionHandler)
-				{
-					logger_.Log("Unexpected end message! Session does not exist. session_id = " + statusEndmsg.SessionId, LogLevel.HIGH);
-				}
-				else
-				{
-					logger_.Log("Handling existing session:: session_id = " + statusEndmsg.SessionId, LogLevel.MEDIUM);
-					sessionHandler.ProcessMessage(msg);
-				}
-
-				messageProcessingEvent_.Set();
-			}
-			else if(msg.Id == "MSG_STATUS_PROGRESS")
-			{
-				messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
-				messageProcessingEvent_.Reset();
-
-				StatusProgressMsg statusProgressMsg = new StatusProgressMsg(msg);
-				logger_.Log("Handling Status Progress Message. From Service = " + statusProgressMsg.FromService, LogLevel.MEDIUM);
-				ISessionHandler sessionHandler = sessionList_[statusProgressMsg.SessionId] as ISessionHandler;
-				if(null == sessionHandler)
-				{
-					logger_.Log("Unexpected Progress Message! Session does not exist. session_id = " + statusProgressMsg.SessionId, LogLevel.HIGH);
-				}
-				else
-				{
-					logger_.Log("Handling existing session:: session_id = " + statusProgressMsg.SessionId, LogLevel.MEDIUM);
-					sessionHandler.ProcessMessage(msg);
-				}
-
-				messageProcessingEvent_.Set();
-			}
-			else if(msg.Id == "MSG_CANCEL")
-			{
-				logger_.Log("Handling Cancel Message. Message ID = " + msg.Id, LogLevel.MEDIUM);
-				messageProcessingEvent_.WaitOne(THREAD_WAIT_TIMEOUT, false);
-				messageProcessingEvent_.Reset();
-
-				CancelMsg cancelMsg = new CancelMsg(msg);
-				ISessionHandler sessionHandler = sessionList_[cancelMsg.UniqueIdToCancel] as ISessionHandler;
-				if(null == sessionHandler)
-				{
-					logger_.Log("Unexpected Cancel Message! Session does not exist. UniqueIdToCancel = " + cancelMsg.UniqueIdToCancel, LogLevel.HIGH);
-				}
-				else
-				{
-					logger_.Log("Cancelling existing session:: UniqueIdToCancel = " + cancelMsg.UniqueIdToCancel, LogLevel.MEDIUM);
-					// Calls the cancel alert directly, which sends the alert and removes the
-					// session.
-					sessionHandler.NotifyAlert(sessionHandler.CurrentProgress, AlertCode.ALMETO_USER_CANCEL);
-				}
-
-				messageProcessingEvent_.Set();
-			}
-			else
-			{
-				logger_.Log("Unsupported Message:: Message ID: " + msg.Id, LogLevel.HIGH);
 			}
 			logger_.LogExit("ProcessMessage Exit");
 		}
