@@ -60,7 +60,7 @@ namespace PritaVia.DevMons.NetworkCardDevMon
             bool bRet = false;
             XMLConfigReader reader = new XMLConfigReader();
             // ReadConfig replaces the Hashtable built in the constructor; on failure dataStore_
-            // becomes null and GetConfig will then throw.
+            // is reset to an empty table so later GetConfig calls return null.
             dataStore_ = reader.ReadConfig(sXmlConfigFileName_);
             if (dataStore_ != null)
             {
@@ -72,6 +72,7 @@ namespace PritaVia.DevMons.NetworkCardDevMon
             else
             {
                 MonitorLogger.Log("DeviceConfig.LoadConfig() - Failed To load Config File.", MonitorLogger.Level.ERROR);
+                dataStore_ = new Hashtable();
             }
 
             return bRet;
