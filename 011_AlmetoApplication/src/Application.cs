@@ -26,7 +26,7 @@ namespace Almeto.Application
         protected static extern IntPtr SetActiveWindow(IntPtr hWnd);
         
         [DllImport("user32.dll")]
-        protected static extern bool FlashWindowEx(ref FLASHINFO fInfo);
+        protected static extern bool FlashWindowEx(ref FLASHWINFO fInfo);
 
         [DllImport("user32.dll")]
         protected static extern bool IsIconic(IntPtr hWnd);
@@ -187,7 +187,7 @@ namespace Almeto.Application
                         // A minimised window is flashed rather than restored.
                         if (IsIconic(ptrWin))
                         {
-                            FLASHINFO info = new FLASHINFO();
+                            FLASHWINFO info = new FLASHWINFO();
                             // 3 | 12 = 15 flashes caption and taskbar button until the window
                             // comes to the foreground.
                             info.dwFlags = FLASHW_ALL | FLASHW_TIMERNOFG;
@@ -254,7 +254,7 @@ namespace Almeto.Application
         /// Field order and types follow the native FLASHWINFO layout, and reordering them breaks
         /// the call.
         /// </summary>
-        public struct FLASHINFO
+        public struct FLASHWINFO
         {
             public Int32 cbSize; //The size of the structure in bytes.
             public IntPtr hwnd; //A Handle to the Window to be Flashed. The window can be either opened or minimized.
