@@ -46,7 +46,7 @@ namespace Almeto.Application
 
         private const int flashNumberTimes = 10;
         private const int flashRate = 0;
-        private const string SEMAPHORE_DEFAULT_NAME = "defaultSemaphoreName";
+        private const string MUTEX_DEFAULT_NAME = "defaultSemaphoreName";
         private const string UNDERBAR = "_";
         
         private const String SILENT_MUTEX_NAME = "SilentMutex";
@@ -89,8 +89,8 @@ namespace Almeto.Application
             // Names are built from the install folder. "C:\Program Files\App\" gives
             // "C__Program_Files_App_SilentMutex", so copies in other folders do not block each
             // other.
-            string silentSemaphoreName = CleanSemaphoreName(baseDirPathName, SILENT_MUTEX_NAME);
-            string visibleSemaphoreName = CleanSemaphoreName(baseDirPathName, VISIBLE_MUTEX_NAME);
+            string silentMutexName = CleanMutexName(baseDirPathName, SILENT_MUTEX_NAME);
+            string visibleMutexName = CleanMutexName(baseDirPathName, VISIBLE_MUTEX_NAME);
             // Silent, install and discovery runs take a different mutex from visible runs, so one
             // of each kind can run side by side.
             if ((silentMode) || (installMode)
@@ -98,11 +98,11 @@ namespace Almeto.Application
             {
                 // The mutex is requested already owned, and the out flag is true only when this
                 // call created it.
-                silentMutex = new Mutex(true, silentSemaphoreName, out firstSilentInstance);
+                silentMutex = new Mutex(true, silentMutexName, out firstSilentInstance);
             }
             else
             {
-                visibleMutex = new Mutex(true, visibleSemaphoreName, out firstVisibleInstance);
+                visibleMutex = new Mutex(true, visibleMutexName, out firstVisibleInstance);
             }
             // Only the process that created its mutex starts the application. Others fall through.
             if ((firstSilentInstance) || (firstVisibleInstance))
@@ -213,13 +213,13 @@ namespace Almeto.Application
         /// Replaces ":", "/", "\" and spaces with "_", since "\" in a kernel object name is read as
         /// a namespace separator. With a null path the plain name is used.
         /// </summary>
-        private static string CleanSemaphoreName(string pathName, string semaphoreName)
+        private static string CleanMutexName(string pathName, string mutexName)
         {
             string result = "";
 
-            if ((semaphoreName == null) || (semaphoreName == ""))
+            if ((mutexName == null) || (mutexName == ""))
             {
-                semaphoreName = SEMAPHORE_DEFAULT_NAME;
+                mutexName = MUTEX_DEFAULT_NAME;
             }
             if (pathName != null)
             {
@@ -227,11 +227,11 @@ namespace Almeto.Application
                 encodedPath = encodedPath.Replace("/", UNDERBAR);
                 encodedPath = encodedPath.Replace("\\", UNDERBAR);
                 encodedPath = encodedPath.Replace(" ", UNDERBAR);
-                result = encodedPath + semaphoreName;
+                result = encodedPath + mutexName;
             }
             else
             {
-                result = semaphoreName;
+                result = mutexName;
             }
             return result;
         }
