@@ -662,7 +662,7 @@ namespace Almeto.Gui.AppList
             }
 
             string appName = base.CtrlUtil.GetControlText(APPNAME);
-            bool bRetVal = false;
+            bool nameRejected = false;
 
             // Check Name is not empty string
             if ((appName != null) && (appName != string.Empty))
@@ -676,7 +676,7 @@ namespace Almeto.Gui.AppList
                         string appAlias = appInfoHashTable["ALIAS"] as string;
                         if (appAlias.ToLowerInvariant() == appName.ToLowerInvariant())
                         {
-                            bRetVal = true;
+                            nameRejected = true;
                             break;
                         }
                     }
@@ -685,10 +685,10 @@ namespace Almeto.Gui.AppList
             else
             {
                 // An empty or null name is rejected with the same popup used for a duplicate name.
-                bRetVal = true;
+                nameRejected = true;
             }
 
-            if (bRetVal)
+            if (nameRejected)
             {
                 CommonCmdWrapper.DisplayPopupDialog("AppListDlgs.xml", "AppListDlgs.ErrorDuplicateAppName");
             }
@@ -698,7 +698,7 @@ namespace Almeto.Gui.AppList
                 GuiLogger.Log("AppManualTypesWizardLogic.NoDuplicateNameFound", GuiLogger.Level.method_leave);
             }
 
-            return !bRetVal;
+            return !nameRejected;
         }
 
         /// <summary>
