@@ -19,7 +19,7 @@ namespace Almeto.Drones.DocumentThumbnailMarshalling
 			log_ = FrameworkLogger.Create(tsName_, "DocumentThumbnailObject");
 			options_ = new ThumbnailOptions();
 			outputDirectory_ = ThumbnailDefaults.OutputDirectory;
-			noOfOpenFiles_ = 0;
+			lastFileId_ = 0;
 		}
 
 
@@ -53,7 +53,7 @@ namespace Almeto.Drones.DocumentThumbnailMarshalling
 		{
 			// Ids start at 1 and restart after UnInitialize, so an id seen before a reset can name
 			// a different document afterwards.
-			int result = ++noOfOpenFiles_;
+			int result = ++lastFileId_;
 			return result;
 		}
 		
@@ -152,7 +152,7 @@ namespace Almeto.Drones.DocumentThumbnailMarshalling
 				// before the lists are cleared.
 				uint dResult = Module1.DADeInit();
 				isInitialized_ = false;
-				noOfOpenFiles_ = 0;
+				lastFileId_ = 0;
 				if(dResult != 0)
 				{
 					LogError(dResult, "UnInitialize failed.");
@@ -224,6 +224,6 @@ namespace Almeto.Drones.DocumentThumbnailMarshalling
 		private string tsName_;
 		private IFrameworkLogger log_;
 		private static Almeto.Drones.DocThumbnailGeneratorInterfaces.IDocThumbnailGenerator docThumbnailGenerator_;
-		private int noOfOpenFiles_;
+		private int lastFileId_;
 	}
 }
