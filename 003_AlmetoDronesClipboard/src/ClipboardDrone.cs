@@ -523,16 +523,16 @@ namespace Almeto.Drones.Clipboard
             ImageMgrImageInfoReqMsg imageMgrImageInfoReqMsg = new ImageMgrImageInfoReqMsg();
             imageMgrImageInfoReqMsg.FileName = filename;
             imageMgrImageInfoReqMsg.UniqueId = uniqueId;
-            GenericMessage copyRsp;
+            GenericMessage imageInfoRsp;
 
             // A null reply is read as not modified.
-            if ((copyRsp = imageMgrDrone_(imageMgrImageInfoReqMsg)) == null)
+            if ((imageInfoRsp = imageMgrDrone_(imageMgrImageInfoReqMsg)) == null)
             {
                 logger_.Log("ImageMgr returned null message for a ImageInfoReqQuery with uniqueId = {0}", LogLevel.ERROR, uniqueId);
                 logger_.LogExit("IsImageIsModified");
                 return false;
             }
-            ImageMgrImageInfoRspMsg infoMsg = new ImageMgrImageInfoRspMsg(copyRsp);
+            ImageMgrImageInfoRspMsg infoMsg = new ImageMgrImageInfoRspMsg(imageInfoRsp);
             if (infoMsg.IsModified)
             {
                 logger_.Log("{0} - Image is modified.", LogLevel.INFORM, filename);
