@@ -468,11 +468,11 @@ namespace Almeto.Framework.WindowsMsgService
                     {
                         DependencyInjector.InjectDrone(DependencyResolver.Create(listener.Sid), raw_listener);
                         System.Type type = raw_listener.GetType();
-                        MethodInfo loggizer =
+                        MethodInfo injectLogger =
                         type.GetMethod("Inject", new Type[] { typeof(IFrameworkLogger) });
-                        if (loggizer != null)
+                        if (injectLogger != null)
                         {
-                            loggizer.Invoke(raw_listener, new object[] { new FrameworkLogger(raw_listener) });
+                            injectLogger.Invoke(raw_listener, new object[] { new FrameworkLogger(raw_listener) });
                         }
                      }
                     IInitializable initializable = raw_listener as IInitializable; 
