@@ -216,7 +216,7 @@ namespace Almeto.Framework.WindowsMsgService
             {
                 intLogger_.LogMethodReturn(MethodInfo.GetCurrentMethod(), (GenericMessage)out_msg);
             }
-            return (GenericMessage)out_msg;
+            return out_msg;
         }
 
         /// <summary>
@@ -276,7 +276,7 @@ namespace Almeto.Framework.WindowsMsgService
             {
                 intLogger_.LogMethodReturn(MethodInfo.GetCurrentMethod(), (GenericMessage)out_msg);
             }
-            return (GenericMessage)out_msg;
+            return out_msg;
         }
 
 

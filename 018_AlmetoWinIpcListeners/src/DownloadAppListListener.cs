@@ -82,7 +82,7 @@ namespace Almeto.WinIpcListeners
                 ShutdownIncrementCountMsg inmsg = new ShutdownIncrementCountMsg(ToString());
                 inmsg.UniqueId = "DownloadAppListListener";
                 logger_.Log("Incrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
-                serviceShutdown_((GenericMessage)inmsg);
+                serviceShutdown_(inmsg);
 
 
                 logger_.Log("Received data: {0}", LogLevel.Info, data);
@@ -106,7 +106,7 @@ namespace Almeto.WinIpcListeners
                 ShutdownDecrementCountMsg decmsg = new ShutdownDecrementCountMsg(ToString());
                 decmsg.UniqueId = "DownloadAppListListener";
                 logger_.Log("Decrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
-                serviceShutdown_((GenericMessage)decmsg);
+                serviceShutdown_(decmsg);
             }
 
             logger_.LogExit("Receive");
@@ -133,7 +133,7 @@ namespace Almeto.WinIpcListeners
             msg.ShutdownId = shutdownId;
 
             logger_.Log("Requesting DownloadAppList Drone to Download the app list", LogLevel.Info);
-            serviceDownloadAppList_((GenericMessage)msg);
+            serviceDownloadAppList_(msg);
 
             logger_.LogExit("DoSendAppList");
         }

@@ -88,7 +88,7 @@ namespace Almeto.WinIpcListeners
                 ShutdownIncrementCountMsg inmsg = new ShutdownIncrementCountMsg(ToString());
                 inmsg.UniqueId = "GuiShowUiListener";
                 logger_.Log("Incrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
-                serviceShutdown_((GenericMessage)inmsg);
+                serviceShutdown_(inmsg);
 
                 logger_.Log("Received data: {0}", LogLevel.Info, data);
                 TextReader reader = new StringReader(data);
@@ -106,7 +106,7 @@ namespace Almeto.WinIpcListeners
                 // to the count it holds.
                 msg.ShutdownId = ToString();
                 logger_.Log("Requesting The GUI to show UI by sending GuiShowUiMsg", LogLevel.Info);
-                serviceGui_((GenericMessage)msg);
+                serviceGui_(msg);
                 
             }
             catch (Exception err)
@@ -116,7 +116,7 @@ namespace Almeto.WinIpcListeners
                 ShutdownDecrementCountMsg decmsg = new ShutdownDecrementCountMsg(ToString());
                 decmsg.UniqueId = "GuiShowUiListener";
                 logger_.Log("Decrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
-                serviceShutdown_((GenericMessage)decmsg);
+                serviceShutdown_(decmsg);
             }
 
             logger_.LogExit("Receive");

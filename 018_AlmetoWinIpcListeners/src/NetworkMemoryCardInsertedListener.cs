@@ -83,7 +83,7 @@ namespace Almeto.WinIpcListeners
                 ShutdownIncrementCountMsg inmsg = new ShutdownIncrementCountMsg(ToString());
                 inmsg.UniqueId = "NetworkMemoryCardInsertedListener";
                 logger_.Log("Incrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
-                serviceShutdown_((GenericMessage)inmsg);
+                serviceShutdown_(inmsg);
 
                 
                 logger_.Log("Received data: {0}", LogLevel.Info, data);
@@ -106,7 +106,7 @@ namespace Almeto.WinIpcListeners
                 logger_.Log("DevmonRequest Network card is inserted at PortName : {0}", LogLevel.Info, ipcmsg.PortName);
                 //dispatch
                 logger_.Log("Sending MCMCardStatusChangeMsg indicating network card insertion", LogLevel.Info);
-                serviceMcm_((GenericMessage)msg);
+                serviceMcm_(msg);
             }
             catch (Exception err)
             {
@@ -115,7 +115,7 @@ namespace Almeto.WinIpcListeners
                 ShutdownDecrementCountMsg decmsg = new ShutdownDecrementCountMsg(ToString());
                 decmsg.UniqueId = "NetworkMemoryCardInsertedListener";
                 logger_.Log("Decrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
-                serviceShutdown_((GenericMessage)decmsg);
+                serviceShutdown_(decmsg);
             }
 
             logger_.LogExit("Receive");

@@ -84,7 +84,7 @@ namespace Almeto.WinIpcListeners.Messages
                 // "Almeto.WinIpcListeners.Messages.GuiFileOpenListener".
                 inmsg.UniqueId = ToString();
                 logger_.Log("Incrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
-                serviceShutdown_((GenericMessage)inmsg);
+                serviceShutdown_(inmsg);
 
                 logger_.Log("Received data: {0}", LogLevel.Info, data);
                 TextReader reader = new StringReader(data);
@@ -96,11 +96,11 @@ namespace Almeto.WinIpcListeners.Messages
                 GuiFileOpenIpcMsg ipcmsg = new GuiFileOpenIpcMsg(xmlReader);
                 // This reuses the parsed GenericMessage, so its ID has to equal
                 // MSG_POST_SCAN_OPERATION_SILENT or the constructor throws.
-                PostScanOperationSilentMsg msg = new PostScanOperationSilentMsg((GenericMessage)ipcmsg);
+                PostScanOperationSilentMsg msg = new PostScanOperationSilentMsg(ipcmsg);
                 msg.UniqueId = ToString();
                 msg.ShutdownId = ToString();
                 logger_.Log("Requesting The GUI to open files by sending GuiFileOpenListener", LogLevel.Info);
-                serviceSilentScan_((GenericMessage)msg);                
+                serviceSilentScan_(msg);                
             }
             catch (Exception err)
             {
@@ -109,7 +109,7 @@ namespace Almeto.WinIpcListeners.Messages
                 ShutdownDecrementCountMsg decmsg = new ShutdownDecrementCountMsg(ToString());
                 decmsg.UniqueId = ToString();
                 logger_.Log("Decrementing Shutdown Count with ID : {0}", LogLevel.Info, ToString());
-                serviceShutdown_((GenericMessage)decmsg);
+                serviceShutdown_(decmsg);
             }
             logger_.LogExit("Receive");
         }
