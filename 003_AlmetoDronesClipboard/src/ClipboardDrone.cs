@@ -377,9 +377,6 @@ namespace Almeto.Drones.Clipboard
 
             ClipboardPasteAlertMsg pasteAlertMsg = new ClipboardPasteAlertMsg();
             pasteAlertMsg.TargetFileName = fileName;
-            // Unused; the implicit conversion is repeated when the alert is passed to
-            // clipboardAlerts_.
-            GenericMessage gMsg = pasteAlertMsg;
             pasteAlertMsg.SourceFileName = sourceFileName;
             pasteAlertMsg.Operation = operationType;
             pasteAlertMsg.ProgressPercentage = progressPercentage;
