@@ -1030,8 +1030,7 @@ namespace Almeto.Drones.Clipboard
 				}
 			}
 
-			string returnValue = string.Empty;
-			return returnValue;
+			return string.Empty;
 		}
 		#endregion Private Methods
 	}

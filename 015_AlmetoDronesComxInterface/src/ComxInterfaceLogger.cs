@@ -21,9 +21,7 @@ namespace     Almeto.Drones.ComxInterface
 
             }
 
-            IFrameworkLogger logger = logger_.Clone(logee);
-
-            return logger;
+            return logger_.Clone(logee);
 
         }
 

@@ -53,8 +53,7 @@ namespace Almeto.Drones.DocumentThumbnailMarshalling
 		{
 			// Ids start at 1 and restart after UnInitialize, so an id seen before a reset can name
 			// a different document afterwards.
-			int result = ++lastFileId_;
-			return result;
+			return ++lastFileId_;
 		}
 		
 		private uint GetInternalFileHandle(long fileId)

@@ -74,8 +74,7 @@ namespace Almeto.Drones.Status
 		{
 			if("MSG_STATUS_START" == msg.Id)
 			{
-				SessionHandler sesMgr = new SessionHandler(msg, sessionId, alertSender, instanceFactory);
-				return sesMgr;
+				return new SessionHandler(msg, sessionId, alertSender, instanceFactory);
 			}
 
 			return null;

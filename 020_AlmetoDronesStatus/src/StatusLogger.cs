@@ -16,8 +16,7 @@ namespace Almeto.Drones.Status
 				// The first caller's name is used to create the shared base logger.
 				logger_ = FrameworkLogger.Create(StatusDrone.TRACE_SWITCH_NAME, logee.ToString());
 			}
-			IFrameworkLogger lgr = logger_.Clone(logee);
-			return lgr;
+			return logger_.Clone(logee);
 		}
 		
 		/// <summary>

@@ -78,8 +78,7 @@ namespace Almeto.Drones.Status
 		{
 			if("MSG_STATUS_START" == msg.Id)
 			{
-				TaskManager taskMgr = new TaskManager(msg, progressCalculator, alertNotifier);
-				return taskMgr;
+				return new TaskManager(msg, progressCalculator, alertNotifier);
 			}
 
 			return null;
