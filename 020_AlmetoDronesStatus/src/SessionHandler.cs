@@ -302,7 +302,7 @@ namespace Almeto.Drones.Status
 			}
 
 			threadBlockingEvent_.Set();
-			messageTimeOutMonitorEvent_.WaitOne(30000, false);
+			messageTimeOutMonitorEvent_.WaitOne(StatusComponent.THREAD_WAIT_TIMEOUT, false);
 
 			logger_.LogExit("Dispose Exit");
 		}
