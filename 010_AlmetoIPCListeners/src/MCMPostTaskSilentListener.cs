@@ -53,7 +53,7 @@ namespace Almeto.IPCListeners
 				mcmmsg.Operation = ipcmsg.Operation;
 				mcmmsg.IsDirectory = ipcmsg.IsDirectory;
 
-				ArrayList arr = new ArrayList();
+				ArrayList sourceList = new ArrayList();
 
 				bool bContinue = true;
 
@@ -63,11 +63,11 @@ namespace Almeto.IPCListeners
 				// after a gap are dropped. Zero entries forwards an empty list.
 				while (bContinue)
 				{
-					string data2 = ipcmsg.GetData(i);
+					string source = ipcmsg.GetData(i);
 
-					if(data2 != null && data2.Length > 0)
+					if(source != null && source.Length > 0)
 					{
-						arr.Add(data2);
+						sourceList.Add(source);
 					}
 					else
 					{
@@ -77,7 +77,7 @@ namespace Almeto.IPCListeners
 					i++;
 				}
 
-				mcmmsg.SourceList = arr;
+				mcmmsg.SourceList = sourceList;
 
 				serviceMCMUser_(mcmmsg);
 

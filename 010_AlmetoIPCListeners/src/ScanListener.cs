@@ -280,16 +280,16 @@ namespace Almeto.IPCListeners
 
             // A fresh store is built for each scan area; if the constructor cannot produce an
             // IDataStore the scan is aborted by the throw below.
-            IDataStore cs = ctorDataStore_.Invoke(null) as
+            IDataStore scanArea = ctorDataStore_.Invoke(null) as
                 IDataStore;
 
-            if (cs != null)
+            if (scanArea != null)
             {
-                cs.Set("size_horz", ipcmsg.XExtent);
-                cs.Set("size_vert", ipcmsg.YExtent);
+                scanArea.Set("size_horz", ipcmsg.XExtent);
+                scanArea.Set("size_vert", ipcmsg.YExtent);
 
-                cs.Set("top_left_x", ipcmsg.XPos);
-                cs.Set("top_left_y", ipcmsg.YPos);
+                scanArea.Set("top_left_x", ipcmsg.XPos);
+                scanArea.Set("top_left_y", ipcmsg.YPos);
             }
             else
             {
@@ -299,12 +299,12 @@ namespace Almeto.IPCListeners
 
             // The scan area list always holds exactly one area, taken from the request's extent
             // and position.
-            ArrayList al = new ArrayList();
-            al.Add(cs);
+            ArrayList scanAreas = new ArrayList();
+            scanAreas.Add(scanArea);
 
 
             logger_.LogExit("ConvertScanArea");
-            return al;
+            return scanAreas;
         }
 
         private void ConvertApplication(ScanStartSilentMsg msg, Int64 index)

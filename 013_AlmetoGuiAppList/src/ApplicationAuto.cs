@@ -199,17 +199,17 @@ namespace Almeto.Gui.AppList
                     // Each checked item wraps the original app DataStore under
                     // CHECKEDLISTBOXVALUE, as built in OnAppsFetched. Only the seven listed keys
                     // are copied into the hashtable handed to the next panel.
-                    foreach (DataStore ds1 in checkedItems)
+                    foreach (DataStore checkedItem in checkedItems)
                     {
-                        DataStore ds2 = ds1.Get(CHECKEDLISTBOXVALUE) as DataStore;
+                        DataStore appInfo = checkedItem.Get(CHECKEDLISTBOXVALUE) as DataStore;
                         Hashtable aHashItem = new Hashtable(7);
-                        aHashItem[NAME] = ds2.Get(NAME);
-                        aHashItem[ALIAS] = ds2.Get(ALIAS);
-                        aHashItem[INDEX] = ds2.Get(INDEX);
-                        aHashItem[SUPPORTED_FILE_TYPE_LIST] = ds2.Get(SUPPORTED_FILE_TYPE_LIST);
-                        aHashItem[DEFAULT_AIO_APP] = ds2.Get(DEFAULT_AIO_APP);
-                        aHashItem[DEFAULT_TEXT_APP] = ds2.Get(DEFAULT_TEXT_APP);
-                        aHashItem[DEFAULT_FILE_TYPE_LIST] = ds2.Get(DEFAULT_FILE_TYPE_LIST);
+                        aHashItem[NAME] = appInfo.Get(NAME);
+                        aHashItem[ALIAS] = appInfo.Get(ALIAS);
+                        aHashItem[INDEX] = appInfo.Get(INDEX);
+                        aHashItem[SUPPORTED_FILE_TYPE_LIST] = appInfo.Get(SUPPORTED_FILE_TYPE_LIST);
+                        aHashItem[DEFAULT_AIO_APP] = appInfo.Get(DEFAULT_AIO_APP);
+                        aHashItem[DEFAULT_TEXT_APP] = appInfo.Get(DEFAULT_TEXT_APP);
+                        aHashItem[DEFAULT_FILE_TYPE_LIST] = appInfo.Get(DEFAULT_FILE_TYPE_LIST);
 
                         newList.Add(aHashItem);
                     }
@@ -360,18 +360,18 @@ namespace Almeto.Gui.AppList
                 if (appList != null && appList.Count > 0)
                 {
                     ArrayList arrayList = new ArrayList();
-                    foreach (DataStore ds1 in appList)
+                    foreach (DataStore app in appList)
                     {
-                        DataStore ds2 = new DataStore();
-                        ds2.Set(CHECKEDLISTBOXITEMTEXT, ds1.Get(ALIAS));
-                        ds2.Set(CHECKEDLISTBOXVALUE, ds1);
-                        ds2.Set(CHECKEDLISTBOXCHECKSTATE, false);
+                        DataStore listItem = new DataStore();
+                        listItem.Set(CHECKEDLISTBOXITEMTEXT, app.Get(ALIAS));
+                        listItem.Set(CHECKEDLISTBOXVALUE, app);
+                        listItem.Set(CHECKEDLISTBOXCHECKSTATE, false);
                         // Contains falls back to DataStore equality, which may be reference
-                        // equality. In that case freshly built ds2 objects never match, and only
+                        // equality. In that case freshly built listItem objects never match, and only
                         // IsAlreadyPresent filters out anything.
-                        if (!arrayList.Contains(ds2) && !IsAlreadyPresent(ds1))
+                        if (!arrayList.Contains(listItem) && !IsAlreadyPresent(app))
                         {
-                            arrayList.Add(ds2);
+                            arrayList.Add(listItem);
                         }
                     }
 
