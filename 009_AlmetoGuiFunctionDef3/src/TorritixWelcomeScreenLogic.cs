@@ -741,12 +741,12 @@ namespace Almeto.Gui.FunctionDef3
             // comes from the stack control, not from the event arguments.
             string selectedPanel = mainPanelStack.GetProperty("SelectedPanelName").ToString();
 
-            bool changeToOtherPanel = false;
+            bool isTorritixScreen = false;
             foreach (string panelName in TorritixScreens)
             {
                 if (panelName.Equals(selectedPanel))
                 {
-                    changeToOtherPanel = true;
+                    isTorritixScreen = true;
                     break;
                 }
             }
@@ -755,7 +755,7 @@ namespace Almeto.Gui.FunctionDef3
             // empty, so the first real selection always triggers a resize.
             if (!previousPanel.Equals(selectedPanel))
             {
-                ResizeControls(changeToOtherPanel);
+                ResizeControls(isTorritixScreen);
                 previousPanel = selectedPanel;
             }
 
@@ -783,10 +783,10 @@ namespace Almeto.Gui.FunctionDef3
         /// <summary>
         /// Method to perform the positinong and sizing of controls
         /// </summary>
-        private void ResizeControls(bool value)
+        private void ResizeControls(bool showHeader)
         {
-            headerBarPanel.SetProperty("Visible", value);
-            torritixHeaderPicBox.SetProperty("Visible", value);
+            headerBarPanel.SetProperty("Visible", showHeader);
+            torritixHeaderPicBox.SetProperty("Visible", showHeader);
 
            
            Point breadTailPanelLocation, mainPanelStackLocation;
@@ -798,7 +798,7 @@ namespace Almeto.Gui.FunctionDef3
            // shown and at -19 with it hidden.
            int heightDifference = size.Height - ScaledValue(387);//Scaled up at 100%
 
-            if (value)
+            if (showHeader)
             {
                 breadTailPanelLocation = new Point(ScaledValue(3), ScaledValue(136));
                 mainPanelStackLocation = new Point(ScaledValue(5), heightDifference);
