@@ -1074,8 +1074,7 @@ namespace Almeto.Gui.FunctionDef3
         /// <returns>iValue * ScalingFactor</returns>
         private int ScaledValue(int iValue)
         {
-            float retValue;
-            retValue = (float)(iValue);
+            float retValue = iValue;
             retValue *= ScalingFactor;
             return Convert.ToInt32(retValue);
         }
