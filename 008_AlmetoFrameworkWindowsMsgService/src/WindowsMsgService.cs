@@ -291,28 +291,28 @@ namespace Almeto.Framework.WindowsMsgService
         {
             using (logger_.Enter("Initialize"))
             {
-                // get hidReportTypeXmlTagName_ from the PDS
-                string temp_hidReportTypeXmlTagName_;
-                temp_hidReportTypeXmlTagName_ = pds_.Get(PDSRootKey.Config, PdsKeys.HidReportTypeXmlTagName) as string;
-                if (temp_hidReportTypeXmlTagName_ == null)
+                // get hidReportTypeXmlTagName from the PDS
+                string hidReportTypeXmlTagName;
+                hidReportTypeXmlTagName = pds_.Get(PDSRootKey.Config, PdsKeys.HidReportTypeXmlTagName) as string;
+                if (hidReportTypeXmlTagName == null)
                 {
                     // Each setting falls back to a built-in default when the store has no value or
                     // holds one of the wrong type.
-                    temp_hidReportTypeXmlTagName_ = "DevMon_Request";
+                    hidReportTypeXmlTagName = "DevMon_Request";
                 } 
 
-                // get deleteHidReports_ state from PDS
-                bool temp_deleteHidReports_;
+                // get deleteHidReports state from PDS
+                bool deleteHidReports;
                 object delete_hid_reports_primitive = pds_.Get(PDSRootKey.Config, PdsKeys.DeleteHidReports);
                 if (delete_hid_reports_primitive is bool) 
                 {
-                    temp_deleteHidReports_ = Convert.ToBoolean(delete_hid_reports_primitive);
+                    deleteHidReports = Convert.ToBoolean(delete_hid_reports_primitive);
                 }
                 else
                 {
                     // Report deletion is on unless the store holds an actual bool; a string such
                     // as "false" is ignored and leaves it on.
-                    temp_deleteHidReports_ = true;
+                    deleteHidReports = true;
                 }
 
                 // get hidReportFileNamePrefix_ from PDS
@@ -329,7 +329,7 @@ namespace Almeto.Framework.WindowsMsgService
                     hidReportFileExtention_ = ".tmp";
                 }
                 
-                ipcDispatcher_ = new IpcDispatcher(temp_hidReportTypeXmlTagName_, temp_deleteHidReports_);
+                ipcDispatcher_ = new IpcDispatcher(hidReportTypeXmlTagName, deleteHidReports);
                 ipcDispatcher_.Inject(logger_.Clone(ipcDispatcher_));
                 IDisposable disposex = ipcDispatcher_ as IDisposable;
                 if(disposex != null)
