@@ -89,10 +89,10 @@ namespace Almeto.Drones.Status
 			logger_.LogEnter("CancelSession Enter");
 			isCanceled_ = true;
 			cancelTime_ = DateTime.Now;
-			ThreadStart relTaskInHandleThread = new ThreadStart(MonitorMessageTimeOutThread);
-			if(null != relTaskInHandleThread)
+			ThreadStart monitorThreadStart = new ThreadStart(MonitorMessageTimeOutThread);
+			if(null != monitorThreadStart)
 			{
-				monitorThread_ = new Thread(relTaskInHandleThread);
+				monitorThread_ = new Thread(monitorThreadStart);
 				if(null != monitorThread_)
 				{
 					monitorThread_.Start();

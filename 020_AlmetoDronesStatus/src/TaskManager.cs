@@ -54,10 +54,10 @@ namespace Almeto.Drones.Status
 			alertNotifier_ = alertNotifier;
 			progressCalculator_ = progressCalculator;
 
-			ThreadStart relTaskInHandleThread = new ThreadStart(MonitorMessageTimeOutThread);
-			if(null != relTaskInHandleThread)
+			ThreadStart monitorThreadStart = new ThreadStart(MonitorMessageTimeOutThread);
+			if(null != monitorThreadStart)
 			{
-				monitorThread_ = new Thread(relTaskInHandleThread);
+				monitorThread_ = new Thread(monitorThreadStart);
 				if(null != monitorThread_)
 				{
 					monitorThread_.Start();
