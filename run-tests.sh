@@ -3,7 +3,7 @@
 # that open windows. Prints "N passed, N failed" and exits non-zero on a failure or a broken build.
 set -eo pipefail
 cd "$(dirname "$0")"
-dotnet build 011_AlmetoApplication/Almeto.Application.csproj -c Release -o out/app -nologo -v q
+dotnet build Almeto/Application/Almeto.Application.csproj -c Release -o out/app -nologo -v q
 dotnet build tests/Almeto.Tests.csproj -c Release -o out/tests -nologo -v q
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
