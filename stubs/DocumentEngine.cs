@@ -1,6 +1,6 @@
-// Stand-in for the native document engine (the DA* functions) that 016's DocThumbnailGenerator
-// calls. It draws the thumbnail from the file itself: an image file is scaled to the asked size;
-// any other file has its first lines of text drawn.
+// Stand-in for the native document engine (the DA* functions) that DocThumbnailGenerator
+// (Almeto.Drones.DocumentThumbnailMarshalling) calls. It draws the thumbnail from the file itself:
+// an image file is scaled to the asked size; any other file has its first lines of text drawn.
 using System;
 using System.Collections;
 using System.Drawing;

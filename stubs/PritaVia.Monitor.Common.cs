@@ -1,5 +1,5 @@
 // Stands in for the device-monitor hub's SDK (PritaVia.Monitor.Common), which belongs to another
-// program: the contracts a monitor plug-in (001, 002) and its host share, with only the members
+// program: the contracts a monitor plug-in (PritaVia.DevMons) and its host share, with only the members
 // the monitors use.
 using System;
 using System.Collections;

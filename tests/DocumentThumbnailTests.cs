@@ -8,7 +8,7 @@ using Xunit;
 namespace Almeto.Tests
 {
     /// <summary>
-    /// The document thumbnail drone as the program loads it, with 016's generator injected.
+    /// The document thumbnail drone as the program loads it, with its document engine's generator injected.
     /// </summary>
     public class DocumentThumbnailTests : HostTest
     {

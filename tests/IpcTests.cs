@@ -37,7 +37,7 @@ namespace Almeto.Tests
             {
                 pds.Set(PDSRootKey.LOCAL_MACHINE, key, shipped_.Get(PDSRootKey.LOCAL_MACHINE, key));
             }
-            // 006 loads the remote object's assembly from beside the executable: the runner's folder here
+            // the IPC sender loads the remote object's assembly from beside the executable: the runner's folder here
             pds.Set(PDSRootKey.LOCAL_MACHINE, "/ALMETO/FRAMEWORK/IPCLISTENERS/defaults/wko/assembly", typeof(IPCCommonObj).Assembly.Location);
         }
 

@@ -12,7 +12,7 @@ using Xunit;
 namespace Almeto.Tests
 {
 	/// <summary>
-	/// The multiple-scans-per-page panel (009 MultipleScansPerPage) in the main window, reached as a
+	/// The multiple-scans-per-page panel (MultipleScansPerPage) in the main window, reached as a
 	/// user does: Other Activities, Multiple Scans per Page.
 	/// </summary>
 	public class MsppPanelTests : GuiTest

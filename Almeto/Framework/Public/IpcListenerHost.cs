@@ -14,7 +14,7 @@ namespace Almeto.Framework.Public
     /// </summary>
     public class IpcListenerHost
     {
-        /// <summary> The port key the IPC sender (006) reads too. </summary>
+        /// <summary> The port key the IPC sender (Almeto.Drones.IPCSend) reads too. </summary>
         public const string PortKey = "/FRAMEWORK/IPCLISTENERS/defaults/port";
         public const int DefaultPort = 7788;
 
@@ -65,7 +65,7 @@ namespace Almeto.Framework.Public
     }
 
     /// <summary>
-    /// The application layer's IPC part: the listener host and the windows-message service (008).
+    /// The application layer's IPC part: the listener host and the windows-message service.
     /// </summary>
     public partial class ApplicationLayer
     {
@@ -81,7 +81,7 @@ namespace Almeto.Framework.Public
         {
             ipcListenerHost_ = new IpcListenerHost();
             ipcListenerHost_.Start(listeners);
-            // 008's hidden window needs a display; Mono without X has none and would fail its
+            // the windows-message service's hidden window needs a display; Mono without X has none and would fail its
             // message-pump thread.
             if (Environment.OSVersion.Platform == PlatformID.Unix && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
             {

@@ -1,4 +1,4 @@
-// The bases of the screens' constant classes (009 src/Consts); the screens add their own values.
+// The bases of the screens' constant classes (Almeto/Gui/FunctionDef3/Consts); the screens add their own values.
 namespace Almeto.Gui.FunctionDefBase.Consts
 {
     public class ScreenNames { }
