@@ -215,7 +215,8 @@ namespace Almeto.Drones.Status
 			msg.ProgressPercentage = progressPersentage;
 			msg.UniqueId=uniqueId_;
 			msg.FromMsgId=fromMsgId_;
-			// Locks on a fixed object shared by every thread that touches the stack or current task.
+			// Locks on a fixed object, which ProcessMessage also takes when it pushes a task, so a
+			// null current task does not make the lock throw.
 			lock(syncRoot_)
 			{
 				switch(alertCode)

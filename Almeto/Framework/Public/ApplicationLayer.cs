@@ -79,7 +79,8 @@ namespace Almeto.Framework.Public
                 ArrayList listeners = (IsInstall || DiscoverListeners) ? Discover(true) : pds.Get(PDSRootKey.Config, IpcListenersListKey) as ArrayList;
                 if (DiscoverListeners)
                 {
-                    // the windows-message service reads the listener list from the store: it gets what discovery found, in memory (no save here)
+                    // the windows-message service reads the listener list from the store: it gets
+                    // what discovery found, in memory (no save here)
                     pds.Set(PDSRootKey.Config, IpcListenersListKey, listeners);
                 }
                 if (IsInstall)
