@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
@@ -68,10 +69,21 @@ namespace Almeto.Tests
             OnUi(() => control.SetProperty(property, value));
         }
 
+        /// <summary> How deep the UI thread runs in dialogs' loops where the code is called. </summary>
+        private int Dialogs()
+        {
+            return (int)OnUi(() => Environment.StackTrace.Split(new string[] { "Form.ShowDialog" }, StringSplitOptions.None).Length);
+        }
+
+        /// <summary>
+        /// A dialog's loop ends only at the next window message after it hides, and its opener goes
+        /// on from there: the test waits for that as well.
+        /// </summary>
         private void Close(string container, string button)
         {
+            int dialogs = Dialogs();
             Click(container, button);
-            WaitUntil(() => Form(container) == null);
+            WaitUntil(() => Form(container) == null && Dialogs() < dialogs);
         }
 
         private ArrayList Stored()
